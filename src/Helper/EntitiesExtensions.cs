@@ -1,4 +1,4 @@
-using Nero.Framework.MediaLibrary;
+using Ellemex.Framework.MediaLibrary;
 using Elnolin.Plugins.Photobook.Models;
 
 namespace Elnolin.Plugins.Photobook.Helper

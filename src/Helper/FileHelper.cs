@@ -34,7 +34,7 @@ namespace Elnolin.Plugins.Photobook.Helper
 		public static string CreateHash(string id, long size, DateTime time)
 		{
 			// Removes '/' so the hash can be used in a file name.
-			return Nero.Framework.MediaLibrary.MediaLibrary.GenerateFileHashValueForImport(id, size, time).Replace("/", string.Empty);
+			return Ellemex.Framework.MediaLibrary.MediaLibrary.GenerateFileHashValueForImport(id, size, time).Replace("/", string.Empty);
 		}
 	}
 }

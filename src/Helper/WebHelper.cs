@@ -29,7 +29,7 @@ namespace Elnolin.Plugins.Photobook.Helper
             return ex is WebException || ex is SecurityException;
         }
 
-        public static WebResponse GetResponse(this HttpWebRequest request, Stream body)
+        public static WebResponse GetResponse(this HttpWebRequest request, Stream body = null)
         {
             // GET requests carry no body, so the stream is not read at all.
             if (request.Method == WebRequestMethods.Http.Get)

@@ -10,7 +10,7 @@ namespace Elnolin.Plugins.Photobook.Models
     using System.Security.AccessControl;
     using System.Xml.Linq;
     using Microsoft.Win32;
-    using Nero.Framework.Wpf;
+    using Ellemex.Framework.Wpf;
     using Elnolin.Plugins.Photobook.Properties;
 
     /// <summary>

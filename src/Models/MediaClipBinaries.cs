@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Nero.Framework.SmmBasics.Extensions;
-using Nero.Framework.Wpf;
+using Ellemex.Framework.SmmBasics.Extensions;
+using Ellemex.Framework.Wpf;
 
 namespace Elnolin.Plugins.Photobook.Models
 {

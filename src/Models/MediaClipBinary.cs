@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using Nero.Framework.SmmBasics.Extensions;
-using Nero.Framework.Wpf;
+using Ellemex.Framework.SmmBasics.Extensions;
+using Ellemex.Framework.Wpf;
 
 namespace Elnolin.Plugins.Photobook.Models
 {

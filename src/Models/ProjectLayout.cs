@@ -5,9 +5,9 @@ using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Interop;
-using Nero.Framework.MediaLibrary;
-using Nero.Library;
-using Nero.MediaLibrary;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.Library;
+using Ellemex.MediaLibrary;
 
 namespace Elnolin.Plugins.Photobook.Models
 {

@@ -8,7 +8,7 @@ namespace Elnolin.Plugins.Photobook.PhotoService {
     using System.Net;
     using Helper;
 
-    using Nero.Framework.MediaLibrary.Helper;
+    using Ellemex.Framework.MediaLibrary.Helper;
 
     public class PhotoServiceProxy
     {

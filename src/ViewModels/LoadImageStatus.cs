@@ -1,6 +1,3 @@
-using Photobook.Plugin.Constants;
-using Photobook.Plugin.Controls.DataBinding;
-
 namespace Elnolin.Plugins.Photobook.ViewModels
 {
   /// <summary>

@@ -1,0 +1,74 @@
+// Stand-in for the host application's SDK root (Elnolin.Sdk): the composition container the host
+// composes, entry points, updates and the store account (signed out).
+using System;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+
+namespace Elnolin.Sdk
+{
+	/// <summary>
+	/// Holds the MEF container the host composes its parts in.
+	/// </summary>
+	public class CompositionHelper
+	{
+		private static readonly CompositionHelper defaultInstance = new CompositionHelper();
+
+		public static CompositionHelper Default
+		{
+			get { return defaultInstance; }
+		}
+
+		/// <summary>
+		/// Set by the host once it has composed the catalogs of the application and its plug-ins.
+		/// </summary>
+		public CompositionContainer Container { get; set; }
+
+		public void SatisfyImports(object attributedPart)
+		{
+			Container.SatisfyImportsOnce(attributedPart);
+		}
+	}
+
+	/// <summary>
+	/// A plug-in part the host starts once composition is done.
+	/// </summary>
+	public interface IEntryPoint
+	{
+		void Start();
+	}
+
+	/// <summary>
+	/// The store account's data.
+	/// </summary>
+	public class AccountData
+	{
+		public AccountData(string country)
+		{
+			Country = country;
+		}
+
+		public string Country { get; private set; }
+	}
+
+	public class AuthenticationEventArgs : EventArgs
+	{
+	}
+
+	public class AccountDataEventArgs : EventArgs
+	{
+	}
+
+	/// <summary>
+	/// The sign-in to the store account.
+	/// </summary>
+	public interface IUserAuthentication
+	{
+		bool IsAuthenticated { get; }
+
+		AccountData AccountData { get; }
+
+		event EventHandler<AuthenticationEventArgs> UserAuthenticated;
+
+		event EventHandler<AccountDataEventArgs> AccountDataChanged;
+	}
+}
