@@ -13,13 +13,9 @@ namespace Elnolin.Plugins.Photobook.Controls
 	using System.Windows.Controls;
 	using System.Windows.Input;
 	using System.Windows.Interop;
-	using Ellemex.Framework.Library.UX;
 	using Ellemex.Framework.UXLibrary.Controls;
 	using Ellemex.Library;
 	using Ellemex.Library.Extensions;
-	using Ellemex.UX.EditControls;
-	using Elnolin.Engine.UXCore;
-	using Elnolin.Plugins.Library;
 	using Elnolin.Plugins.Photobook.Helper;
 	using Elnolin.Plugins.Photobook.Models;
 	using Elnolin.Sdk.Helper;

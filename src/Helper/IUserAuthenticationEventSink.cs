@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using Elnolin.Sdk.Presentation;
 
 namespace Elnolin.Plugins.Photobook.Helper
 {

@@ -1,6 +1,6 @@
 using System;
-using Nero.Framework.MediaHome.Helper;
-using Nero.Framework.MediaLibrary.Helper;
+using Ellemex.Framework.MediaHome.Helper;
+using Ellemex.Framework.MediaLibrary.Helper;
 using System.Drawing;
 using System.IO;
 using Mediaclip.Modules.Flash.ExternalInterface;
@@ -9,8 +9,6 @@ using Mediaclip.Modules.Flash.ExternalInterface.Model;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Threading;
-using Nero.Framework.MediaLibrary.Helper.Misc;
-using Elnolin.Plugins.Photobook.Helper.Private;
 using Size = System.Drawing.Size;
 
 namespace Elnolin.Plugins.Photobook.Helper

@@ -1,5 +1,5 @@
-using Nero.Framework.MediaLibrary;
-using Nero.MediaLibrary;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.MediaLibrary;
 using Elnolin.Sdk.ViewModels;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
-using Nero.Framework.UXLibrary.Controls;
-using Nero.Framework.UXLibrary.Dialogs;
-using Nero.Framework.UXLibrary.Extensions;
-using Nero.Library.Extensions;
+using Ellemex.Framework.UXLibrary.Controls;
+using Ellemex.Framework.UXLibrary.Dialogs;
+using Ellemex.Library.Extensions;
 using Elnolin.Plugins.Photobook.Dialogs;
 using Elnolin.Sdk;
 using Elnolin.Sdk.Resources;
@@ -26,7 +25,7 @@ namespace Elnolin.Plugins.Photobook.Helper
             // the message box.
             while (!NativeMethods.InternetGetConnectedState())
             {
-                if (MessageBoxHelper.ShowNoInternetConnectivity() != PredefinedButtonId.OK)
+                if (MessageBoxHelper.ShowNoInternetConnectivity() != PredefinedButtonId.Ok)
                 {
                     return false;
                 }

@@ -1,4 +1,4 @@
-using Nero.MediaLibrary;
+using Ellemex.MediaLibrary;
 using Elnolin.Plugins.Photobook.Controls;
 using Elnolin.Plugins.Photobook.Models;
 using Elnolin.Plugins.Photobook.Resources;
@@ -10,8 +10,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows.Threading;
-using Nero.Framework.MediaLibrary;
-using Nero.Library.Helper;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.Library.Helper;
 using Elnolin.Sdk.Helper;
 
 namespace Elnolin.Plugins.Photobook.Helper

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel.Composition;
-using Elnolin.Plugins.Photobook.Plugin;
 using Elnolin.Sdk;
 using Elnolin.Sdk.ViewModels;
 

@@ -7,8 +7,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
-using Nero.Framework.MediaLibrary.Helper;
-using Nero.Framework.Oops;
+using Ellemex.Framework.MediaLibrary.Helper;
+using Ellemex.Framework.Oops;
 using Elnolin.Plugins.Photobook.Helper;
 using Elnolin.Plugins.Photobook.ViewModels;
 
@@ -99,7 +99,7 @@ namespace Elnolin.Plugins.Photobook.Models
             bool isOk = false;
             if (OrderUploadCacheFolder.Exists)
             {
-                if (Nero.Library.FileOperations.Exists(AssetUploadInfoFile))
+                if (Ellemex.Library.FileOperations.Exists(AssetUploadInfoFile))
                 {
                     using (FileStream stream = new FileStream(AssetUploadInfoFile,
                                                               FileMode.Open,
@@ -188,7 +188,7 @@ namespace Elnolin.Plugins.Photobook.Models
                 // DefaultLibraryFolder are not picked up.
                 if (baseFolder == null)
                 {
-                    baseFolder = Path.Combine(Nero.Framework.MediaLibrary.MediaLibrary.DefaultLibraryFolder, ProjectBaseFolderName);
+                    baseFolder = Path.Combine(Ellemex.Framework.MediaLibrary.MediaLibrary.DefaultLibraryFolder, ProjectBaseFolderName);
                 }
                 return baseFolder;
             }

@@ -5,17 +5,17 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using Mediaclip.Modules.Flash.ExternalInterface.Model;
-using Nero.Framework.MediaLibrary;
-using Nero.Framework.MediaLibrary.Helper;
-using Nero.Framework.SmmContracts;
-using Nero.Library;
-using Nero.MediaLibrary;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.Framework.MediaLibrary.Helper;
+using Ellemex.Framework.SmmContracts;
+using Ellemex.Library;
+using Ellemex.MediaLibrary;
 using Elnolin.Plugins.Photobook.Helper;
 using Elnolin.Plugins.Photobook.Properties;
 using Elnolin.Plugins.Photobook.ViewModels;
 using Elnolin.Sdk.ViewModels;
-using MediaPathExtensions = Nero.Framework.SmmContracts.MediaPathExtensions;
-using File = Nero.Framework.MediaLibrary.File;
+using MediaPathExtensions = Ellemex.Framework.SmmContracts.MediaPathExtensions;
+using File = Ellemex.Framework.MediaLibrary.File;
 
 namespace Elnolin.Plugins.Photobook.Models
 {
@@ -230,7 +230,7 @@ namespace Elnolin.Plugins.Photobook.Models
             }
             else
             {
-                var thumbnailPaths = Nero.MediaLibrary.SmmComponents.GlobalThumbnailProvider.GetThumbnailPaths(MediaItem.ObjectId, new[] { ThumbnailSize.Small });
+                var thumbnailPaths = Ellemex.MediaLibrary.SmmComponents.GlobalThumbnailProvider.GetThumbnailPaths(MediaItem.ObjectId, new[] { ThumbnailSize.Small });
                 Uri sourceUri = null;
                 var thumbnailPath = thumbnailPaths.FirstOrDefault();
                 if (thumbnailPath != null)

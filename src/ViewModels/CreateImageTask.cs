@@ -3,7 +3,6 @@ using System.IO;
 using System.Net.Cache;
 using Elnolin.Plugins.Photobook.Helper;
 using Elnolin.Plugins.Photobook.Models;
-using Ellemex.Framework.Logging;
 using Ellemex.Framework.MediaLibrary.Core;
 using Ellemex.Framework.MediaLibrary.Helper;
 using Ellemex.Framework.SmmBasics;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Threading;
-using Elnolin.Plugins.Photobook.Misc;
 
 namespace Elnolin.Plugins.Photobook.ViewModels
 {

@@ -10,11 +10,11 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Nero.Framework.MediaLibrary;
-using Nero.Library;
-using Nero.Library.Extensions;
-using Nero.Library.Helper;
-using Nero.MediaLibrary;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.Library;
+using Ellemex.Library.Extensions;
+using Ellemex.Library.Helper;
+using Ellemex.MediaLibrary;
 using Elnolin.Plugins.Photobook.Controls;
 using Elnolin.Plugins.Photobook.Helper;
 using Elnolin.Plugins.Photobook.Models;
@@ -299,7 +299,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             // Only photos are kept, each FileKey appears once, and they are ordered by creation
             // time. ToArray takes a snapshot, so later changes to the selection do not alter the
             // result.
-            return pictures.Where(item => item.MediaKind == Nero.Framework.SmmContracts.MediaLibrary.MediaKind.Photo)
+            return pictures.Where(item => item.MediaKind == Ellemex.Framework.SmmContracts.MediaLibrary.MediaKind.Image)
                 .Distinct(new LibraryItemViewModelEqualityComparer())
                 .OrderBy(item => item.ItemCreationTime)
                 .ToArray();

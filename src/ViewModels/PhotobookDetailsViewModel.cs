@@ -10,12 +10,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
     using System.Windows;
     using System.Windows.Input;
     using Ellemex;
-    using Ellemex.Dialogs;
     using Ellemex.Framework.MediaLibrary;
     using Ellemex.Library;
-    using Ellemex.Library.Preferences;
+    using Ellemex.MediaLibrary;
 
-    using Elnolin.Plugins.Photobook.Features.LastView;
     using Elnolin.Plugins.Photobook.Models;
     using Elnolin.Plugins.Photobook.Resources;
     using Elnolin.Plugins.Photobook.Helper;
@@ -23,7 +21,6 @@ namespace Elnolin.Plugins.Photobook.ViewModels
     using Elnolin.Sdk.Attributes;
     using Elnolin.Sdk.Controls;
     using Elnolin.Sdk.Dialogs;
-    using Elnolin.Sdk.Events;
     using Elnolin.Sdk.Features.LastView;
     using Elnolin.Sdk.Interfaces;
     using Elnolin.Sdk.ViewModels;
@@ -170,7 +167,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 // project.
                 switch (this.Photobook.MediaKindExtension)
                 {
-                    case MediaKindExtension.Photobook:
+                    case MediaKindExtension.PhotoBook:
                         return Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOK;
                     case MediaKindExtension.Card:
                         return Strings.IDS_PHOTOBOOKPLUGIN_DELETE_CARD;
@@ -200,7 +197,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             // wording after Trace.Fail, so both variables are always assigned before use.
             switch (this.Photobook.MediaKindExtension)
             {
-                case MediaKindExtension.Photobook:
+                case MediaKindExtension.PhotoBook:
                     title = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOK;
                     messageFormatString = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECT_QUESTION_FORMAT_PHOTOBOOK;
                     break;

@@ -18,7 +18,6 @@ namespace Elnolin.Plugins.Photobook.ViewModels
     using Elnolin.Plugins.Photobook.Plugin;
     using Elnolin.Plugins.Photobook.Controls;
     using Elnolin.Plugins.Photobook.Dialogs;
-    using Elnolin.Plugins.Photobook.Features.SharedCart;
     using Elnolin.Plugins.Photobook.Helper;
     using Elnolin.Plugins.Photobook.Properties;
     using Elnolin.Plugins.Photobook.Views;

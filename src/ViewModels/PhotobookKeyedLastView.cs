@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
 
-using Ellemex.MediaLibrary.Data;
 
 using Elnolin.Sdk.Features.LastView;
 using Elnolin.Sdk.ViewModels;

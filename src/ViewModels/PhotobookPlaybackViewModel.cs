@@ -15,15 +15,11 @@ using Elnolin.Plugins.Photobook.Views;
 using Elnolin.Sdk;
 using Elnolin.Sdk.Async;
 using Elnolin.Sdk.Attributes;
-using Elnolin.Sdk.Commands;
-using Elnolin.Sdk.CompositionModel;
-using Elnolin.Sdk.Extensions;
 using Elnolin.Sdk.Helper;
 using Elnolin.Sdk.ViewModels;
 using Binding = System.Windows.Data.Binding;
 using Ellemex.License;
 using Ellemex.Library.Extensions;
-using Path = Ellemex.Library.Toolkit.Path;
 
 namespace Elnolin.Plugins.Photobook.ViewModels
 {

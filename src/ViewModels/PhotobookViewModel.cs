@@ -15,15 +15,15 @@ using System.Windows.Threading;
 using System.Xml;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using Nero.Framework.MediaLibrary;
-using Nero.Framework.MediaLibrary.Helper;
-using Nero.Framework.SmmBasics;
-using Nero.Framework.SmmContracts;
-using Nero.Framework.SmmContracts.MediaLibrary;
-using Nero.Framework.UXLibrary.Controls;
-using Nero.Library;
-using Nero.Library.Extensions;
-using Nero.MediaLibrary;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.Framework.MediaLibrary.Helper;
+using Ellemex.Framework.SmmBasics;
+using Ellemex.Framework.SmmContracts;
+using Ellemex.Framework.SmmContracts.MediaLibrary;
+using Ellemex.Framework.UXLibrary.Controls;
+using Ellemex.Library;
+using Ellemex.Library.Extensions;
+using Ellemex.MediaLibrary;
 using Elnolin.DeviceOperations;
 using Elnolin.Helper;
 using Elnolin.Plugins.Photobook.Helper;
@@ -35,9 +35,8 @@ using Elnolin.Sdk.Dialogs;
 using Elnolin.Sdk.Helper;
 using Elnolin.Sdk.Interfaces;
 using Elnolin.Sdk.ViewModels;
-using CollectionExtensions = Nero.Framework.MediaLibrary.CollectionExtensions;
-using File = Nero.Framework.MediaLibrary.File;
-using IOExtensions = Nero.Library.Extensions.IOExtensions;
+using File = Ellemex.Framework.MediaLibrary.File;
+using IOExtensions = Ellemex.Library.Extensions.IOExtensions;
 
 namespace Elnolin.Plugins.Photobook.ViewModels
 {
@@ -496,7 +495,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         internal void Save(Mediaclip.Modules.Flash.ExternalInterface.Readers.IProjectReader reader, byte[] thumbnail,
             string[] photoSelectionFilenames, string[] rootAlbumPhotoFilenames)
         {
-            Nero.Library.Helper.WaitCursor.Start();
+            Ellemex.Library.Helper.WaitCursor.Start();
             try
             {
                 ProjectReader = reader;
@@ -1687,7 +1686,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             #endregion
         }
         /// <summary>
-        /// Photobook and any other product map to OPCARD.
+        /// Photobook and any other product map to PhotoBook.
         /// </summary>
         public MediaKindExtension MediaKindExtension
         {
@@ -1696,11 +1695,11 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 switch (Product)
                 {
                     case Photoproduct.Calendar:
-                        return MediaKindExtension.CALENDAR;
+                        return MediaKindExtension.Calendar;
                     case Photoproduct.GreetingCard:
-                        return MediaKindExtension.GREETINGCARD;
+                        return MediaKindExtension.Card;
                 }
-                return MediaKindExtension.OPCARD;
+                return MediaKindExtension.PhotoBook;
             }
         }
 
@@ -1988,7 +1987,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                             // drops.
                             DeviceTaskManager.Instance.ImportCompleted -= DeviceTaskManager_ImportCompleted;
                             DeviceTaskManager.Instance.ImportCompleted += DeviceTaskManager_ImportCompleted;
-                            if (this.CanDropFromDevice(e, MediaKind.Image) > 0)
+                            if (CanDropFromDevice(e, MediaKind.Image) > 0)
                             {
                                 var browsingViewModel = CompositionHelper.Default.Container.GetExport<PhotobookBrowsingViewModel>();
                                 if (browsingViewModel != null)

@@ -7,8 +7,6 @@ using Elnolin.Plugins.Photobook.Helper;
 using Elnolin.Plugins.Photobook.Resources;
 using Elnolin.Plugins.Photobook.Views;
 using Elnolin.Sdk.Attributes;
-using Elnolin.Sdk.Constants;
-using Elnolin.Sdk.Constants.Views;
 using Elnolin.Sdk.ViewModels;
 
 namespace Elnolin.Plugins.Photobook.ViewModels

@@ -12,18 +12,16 @@ using System.Windows;
 using System.Windows.Automation;
 using System.Windows.Data;
 using System.Windows.Input;
-using Elnolin.Plugins.Photobook.Commands.ViewSwitch;
 using Elnolin.Plugins.Photobook.Helper;
 using Elnolin.Sdk;
 using Elnolin.Sdk.Attributes;
-using Elnolin.Sdk.Commands;
 using Elnolin.Sdk.Dialogs;
 using Elnolin.Sdk.Features.LastView;
 using Elnolin.Sdk.Helper;
 using Elnolin.Sdk.Interfaces;
 using Elnolin.Sdk.ViewModels;
-using Nero.Framework.MediaLibrary;
-using Nero.Library;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.Library;
 using Strings = Elnolin.Sdk.Resources.Strings;
 using PhotobookStrings = Elnolin.Plugins.Photobook.Resources.Strings;
 using Settings = Elnolin.Plugins.Photobook.Properties.Settings;
@@ -42,7 +40,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         /// Providers whose metadata names none of these kinds are ignored everywhere except
         /// GetProductsByKind.
         /// </summary>
-        private static readonly MediaKindExtension[] ValidMediaKindExtensions = new[] {MediaKindExtension.Calendar, MediaKindExtension.Graphic, MediaKindExtension.PhotoBook};
+        private static readonly MediaKindExtension[] ValidMediaKindExtensions = new[] {MediaKindExtension.Calendar, MediaKindExtension.Card, MediaKindExtension.PhotoBook};
 
         private IItemsViewModel providerForSelection;
         private CollectionViewSource itemsCollectionViewSource;
@@ -217,7 +215,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 switch (UniqueMediaKindForSelectedItems) {
                     case MediaKindExtension.PhotoBook:
                         return IsSingleSelection ?  PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOK : PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOKS;
-                    case MediaKindExtension.Graphic:
+                    case MediaKindExtension.Card:
                         return IsSingleSelection ?  PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_CARD : PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_CARDS;
                     case MediaKindExtension.Calendar:
                         return IsSingleSelection ?  PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_CALENDAR : PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_CALENDARS;
@@ -242,7 +240,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                     product = IsSingleSelection ?  PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOK : PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOKS;
                     question = IsSingleSelection ? PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECT_QUESTION_FORMAT_PHOTOBOOK : PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECTS_QUESTION_FORMAT_PHOTOBOOKS;
                     break;
-                case MediaKindExtension.Graphic:
+                case MediaKindExtension.Card:
                     product = IsSingleSelection ? PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_CARD : PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_CARDS;
                     question = IsSingleSelection ? PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECT_QUESTION_FORMAT_CARD : PhotobookStrings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECTS_QUESTION_FORMAT_CARDS;
                     break;
@@ -630,11 +628,11 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                     foreach (var provider in providers) {
                         var filteredItems =
                             provider.Items.OfType<IProjectInfoProvider>()
-                                .Where(item => item.MediaKindExtension == MediaKindExtension.Graphic).ToList();
+                                .Where(item => item.MediaKindExtension == MediaKindExtension.Card).ToList();
                         refs.Add(filteredItems);
                         var creator = provider as ICreateNewProjectProvider;
                         if (creator != null)
-                            toplevelItems.Add(new CreateNewProjectViewModel(MediaKindExtension.Graphic, creator.GetGroupableItem(MediaKindExtension.Graphic), creator.GetCreateNewCommand(MediaKindExtension.Graphic)));
+                            toplevelItems.Add(new CreateNewProjectViewModel(MediaKindExtension.Card, creator.GetGroupableItem(MediaKindExtension.Card), creator.GetCreateNewCommand(MediaKindExtension.Card)));
                     }
                     break;
                 // "All" shows each provider's full item list unfiltered, and offers every kind the
@@ -929,7 +927,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         }
 
         public IEnumerable<IAddToApplicable> Cards {
-            get { return GetProductsByKind(MediaKindExtension.Graphic); }
+            get { return GetProductsByKind(MediaKindExtension.Card); }
         }
 
         #endregion

@@ -6,8 +6,8 @@ namespace Elnolin.Plugins.Photobook.Views
 	using System.Windows.Controls.Primitives;
 	using System.Windows.Data;
 	using System.Windows.Markup;
-	using global::Nero.Library.Controls;
-	using global::Nero.Library.Converters;
+	using global::Ellemex.Library.Controls;
+	using global::Ellemex.Library.Converters;
 	using Elnolin.Sdk.Attributes;
 	using Elnolin.Sdk.Composition;
 	using Elnolin.Sdk.Resources;

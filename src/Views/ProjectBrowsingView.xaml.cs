@@ -6,9 +6,8 @@ namespace Elnolin.Plugins.Photobook.Views
 	using System.Windows.Controls;
 	using System.Windows.Controls.Primitives;
 	using System.Windows.Input;
-	using global::Nero.Library.Extensions;
+	using global::Ellemex.Library.Extensions;
 	using Elnolin.Sdk.Attributes;
-    using Elnolin.Sdk.Diagnostics;
     using Elnolin.Sdk.ViewModels;
 
 	///<summary>

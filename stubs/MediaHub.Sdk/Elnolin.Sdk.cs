@@ -38,6 +38,14 @@ namespace Elnolin.Sdk
 	}
 
 	/// <summary>
+	/// The application's updater.
+	/// </summary>
+	public interface IApplicationUpdate
+	{
+		void CheckForUpdates(bool interactive);
+	}
+
+	/// <summary>
 	/// The store account's data.
 	/// </summary>
 	public class AccountData
@@ -70,5 +78,46 @@ namespace Elnolin.Sdk
 		event EventHandler<AuthenticationEventArgs> UserAuthenticated;
 
 		event EventHandler<AccountDataEventArgs> AccountDataChanged;
+	}
+
+	/// <summary>
+	/// The sign-in to the store account: nobody is signed in.
+	/// </summary>
+	[Export(typeof(IUserAuthentication))]
+	public class UserAuthentication : IUserAuthentication
+	{
+		public event EventHandler<AuthenticationEventArgs> UserAuthenticated
+		{
+			add { }
+			remove { }
+		}
+
+		public event EventHandler<AccountDataEventArgs> AccountDataChanged
+		{
+			add { }
+			remove { }
+		}
+
+		public bool IsAuthenticated
+		{
+			get { return false; }
+		}
+
+		public AccountData AccountData
+		{
+			get { return null; }
+		}
+	}
+
+	/// <summary>
+	/// The application's updater. There is no update server here, so a check finds no update.
+	/// </summary>
+	[Export(typeof(IApplicationUpdate))]
+	public class ApplicationUpdate : IApplicationUpdate
+	{
+		public void CheckForUpdates(bool interactive)
+		{
+			System.Diagnostics.Trace.TraceInformation("Checking for updates (interactive: {0}): no update server.", interactive);
+		}
 	}
 }

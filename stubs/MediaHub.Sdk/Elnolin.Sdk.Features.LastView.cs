@@ -1,0 +1,162 @@
+// Stand-in for the host application's "last view" feature (Elnolin.Sdk.Features.LastView): a view
+// model saves itself as the last view; at the next start the host opens it again.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Elnolin.Sdk.ViewModels;
+
+namespace Elnolin.Sdk.Features.LastView
+{
+	/// <summary>
+	/// A view the application can open again; it is exported under its Name.
+	/// </summary>
+	public interface ILastView
+	{
+		string Name { get; }
+
+		IEnumerable<string> NeededPlugins { get; }
+
+		IDictionary<string, object> Configuration { get; }
+
+		bool TrySelectView(IDictionary<string, object> configuration);
+	}
+
+	public interface IKeyedLastView : ILastView
+	{
+		long Key { get; set; }
+	}
+
+	public interface ILastViewSupport
+	{
+		ILastView LastView { get; }
+	}
+
+	/// <summary>
+	/// Opens a view mode with an item context.
+	/// </summary>
+	public class SimpleLastView : ILastView
+	{
+		private readonly IMainViewModel mainView;
+		private readonly Dictionary<string, object> configuration = new Dictionary<string, object>();
+
+		public SimpleLastView(IMainViewModel mainView)
+		{
+			this.mainView = mainView;
+		}
+
+		public string Name { get; set; }
+
+		public string ViewMode { get; set; }
+
+		public object ItemContext { get; set; }
+
+		public IEnumerable<string> NeededPlugins { get; set; }
+
+		public IDictionary<string, object> Configuration
+		{
+			get { return configuration; }
+		}
+
+		public virtual bool TrySelectView(IDictionary<string, object> configuration)
+		{
+			return ItemContext == null ? mainView.TrySelectView(ViewMode) : mainView.TrySelectView(ViewMode, ItemContext);
+		}
+	}
+
+	/// <summary>
+	/// A last view that can open only once its item is loaded; until then it waits for the loaded event.
+	/// </summary>
+	public abstract class DeferredSimpleLastView : SimpleLastView
+	{
+		protected DeferredSimpleLastView(IMainViewModel mainView)
+			: base(mainView)
+		{
+		}
+
+		protected abstract Func<bool> LoadedFunc { get; }
+
+		protected abstract void AttachLoadedEventHandler(EventHandler handler);
+
+		protected abstract void DetachLoadedEventHandler(EventHandler handler);
+
+		public override bool TrySelectView(IDictionary<string, object> configuration)
+		{
+			if (LoadedFunc())
+			{
+				return base.TrySelectView(configuration);
+			}
+
+			EventHandler handler = null;
+			handler = (sender, e) =>
+			{
+				if (LoadedFunc())
+				{
+					DetachLoadedEventHandler(handler);
+					SelectLoadedView(configuration);
+				}
+			};
+			AttachLoadedEventHandler(handler);
+			return true;
+		}
+
+		private void SelectLoadedView(IDictionary<string, object> configuration)
+		{
+			base.TrySelectView(configuration);
+		}
+	}
+
+	/// <summary>
+	/// Keeps the last view in a file of the library folder and opens it again.
+	/// </summary>
+	public static class LastViewStore
+	{
+		private static string FilePath
+		{
+			get { return Path.Combine(Ellemex.Framework.MediaLibrary.MediaLibrary.DefaultLibraryFolder, "lastview.xml"); }
+		}
+
+		public static void Save(ILastView lastView)
+		{
+			if (lastView == null)
+			{
+				return;
+			}
+
+			var document = new XElement("LastView", new XAttribute("name", lastView.Name),
+				lastView.Configuration.Select(entry => new XElement("Entry",
+					new XAttribute("key", entry.Key),
+					new XAttribute("type", entry.Value.GetType().FullName),
+					Convert.ToString(entry.Value, CultureInfo.InvariantCulture))));
+			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+			document.Save(FilePath);
+		}
+
+		/// <summary>
+		/// Opens the saved last view; false when there is none or it can't be opened.
+		/// </summary>
+		public static bool Restore()
+		{
+			if (!File.Exists(FilePath))
+			{
+				return false;
+			}
+
+			var document = XElement.Load(FilePath);
+			string name = (string)document.Attribute("name");
+			var lastView = CompositionHelper.Default.Container.GetExportedValueOrDefault<ILastView>(name);
+			if (lastView == null)
+			{
+				return false;
+			}
+
+			var configuration = document.Elements("Entry").ToDictionary(
+				entry => (string)entry.Attribute("key"),
+				entry => Convert.ChangeType(entry.Value, Type.GetType((string)entry.Attribute("type")), CultureInfo.InvariantCulture));
+			return lastView.TrySelectView(configuration);
+		}
+	}
+}

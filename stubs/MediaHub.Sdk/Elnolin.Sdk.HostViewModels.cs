@@ -1,0 +1,180 @@
+// Stand-in for view models of the host application that the plug-in works with: the image library
+// (whose selected photos new projects start from) and the store, which stays unpaid: it reports a
+// purchase or a country mismatch only when a test's own call asks it to.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Composition;
+using System.Linq;
+using Ellemex.Framework.MediaLibrary;
+using Ellemex.Framework.SmmContracts.MediaLibrary;
+using Ellemex.License;
+using Ellemex.MediaLibrary;
+using Elnolin.Sdk.Attributes;
+
+namespace Elnolin.Sdk.ViewModels
+{
+	/// <summary>
+	/// The host's image library: the library's photos, of which the user selects some.
+	/// </summary>
+	[Export("MainViewMode.ImageVideoLibrary", typeof(ViewModelBase))]
+	[ExportViewModel("MainViewMode.ImageLibrary")]
+	public class ImageLibraryViewModel : MainViewModelBase, ISelectionProvider
+	{
+		private IList<LibraryItemViewModel> items = new List<LibraryItemViewModel>();
+		private IList selectedItems = new object[0];
+
+		public event EventHandler SelectionChanged;
+
+		public override string Title
+		{
+			get { return "IDS_IMAGE_LIBRARY"; }
+		}
+
+		public override bool IsBrowsingView
+		{
+			get { return true; }
+		}
+
+		public override bool IsSidebarVisible
+		{
+			get { return true; }
+		}
+
+		protected override LibraryAdapter LibraryAdapter
+		{
+			get { return MediaLibraries.LocalLibrary; }
+		}
+
+		public IEnumerable Items
+		{
+			get { return items; }
+		}
+
+		public IEnumerable SelectedItems
+		{
+			get { return selectedItems; }
+		}
+
+		public bool IsSingleSelection
+		{
+			get { return selectedItems.Count == 1; }
+		}
+
+		public bool IsEmptySelection
+		{
+			get { return selectedItems.Count == 0; }
+		}
+
+		public SelectionSource SelectionSource
+		{
+			get { return SelectionSource.Browsing; }
+		}
+
+		public GroupDescription Description
+		{
+			get { return null; }
+		}
+
+		public SortDescription? SortDescription
+		{
+			get { return null; }
+		}
+
+		/// <summary>
+		/// The items the user selected in the host's view.
+		/// </summary>
+		public void SetSelectedItems(IList selection)
+		{
+			selectedItems = selection ?? new object[0];
+			ReportPropertyChanged("SelectedItems", "IsSingleSelection", "IsEmptySelection");
+			var handler = SelectionChanged;
+			if (handler != null)
+			{
+				handler(this, EventArgs.Empty);
+			}
+		}
+
+		protected override void OnActivated()
+		{
+			base.OnActivated();
+			items = LibraryAdapter.Invoke(library => library.Entities.File.Where(file => file.MediaKind == MediaKind.Image).AsEnumerable()
+				.Select(file =>
+				{
+					file.Folder = library.Entities.Folder.First(folder => folder.PKFolder == file.FKFolder);
+					return new LibraryItemViewModel(file);
+				})
+				.ToList());
+			ReportPropertyChanged("Items");
+		}
+	}
+
+	/// <summary>
+	/// The host's store view. No payment is made here, so nothing is ever purchased by itself.
+	/// </summary>
+	[Export(typeof(IAppStore))]
+	[ExportViewModel("MainViewMode.AppStore")]
+	public class AppStoreViewModel : MainViewModelBase, IAppStore
+	{
+		public event EventHandler<PhotobookPurchasedEventArgs> PhotobookPurchased;
+
+		public event EventHandler PhotobookCountryMismatch;
+
+		public override string Title
+		{
+			get { return "IDS_APPSTORE"; }
+		}
+
+		public override bool IsBrowsingView
+		{
+			get { return false; }
+		}
+
+		protected override LibraryAdapter LibraryAdapter
+		{
+			get { return null; }
+		}
+
+		/// <summary>
+		/// The store page last asked for.
+		/// </summary>
+		public WebLinkId TopicId { get; private set; }
+
+		public int AppPageId { get; private set; }
+
+		public string QueryString { get; private set; }
+
+		public void Load(WebLinkId topicId, int appPageId, string queryString)
+		{
+			TopicId = topicId;
+			AppPageId = appPageId;
+			QueryString = queryString;
+			ReportPropertyChanged("TopicId", "AppPageId", "QueryString");
+		}
+
+		/// <summary>
+		/// Reports a purchase of the orders; called by tests only.
+		/// </summary>
+		public void ReportPurchase(params string[] referenceIds)
+		{
+			var handler = PhotobookPurchased;
+			if (handler != null)
+			{
+				handler(this, new PhotobookPurchasedEventArgs(referenceIds));
+			}
+		}
+
+		/// <summary>
+		/// Reports that the account's country is not the order's; called by tests only.
+		/// </summary>
+		public void ReportCountryMismatch()
+		{
+			var handler = PhotobookCountryMismatch;
+			if (handler != null)
+			{
+				handler(this, EventArgs.Empty);
+			}
+		}
+	}
+}
