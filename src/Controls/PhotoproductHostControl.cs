@@ -717,7 +717,7 @@ namespace Elnolin.Plugins.Photobook.Controls
             // Save.
             this.isModuleInitialized = true;
             Trace.TraceInformation("OnModuleTrackPageView: ModuleName={0}, PageName={1}, ProductId={2}, ThemeUrl={3}",
-                e.ModuleName, e.PageName, e.PageName, e.ThemeUrl);
+                e.ModuleName, e.PageName, this.moduleControl.ProductId, e.ThemeUrl);
             this.CurrentPageName = e.PageName;
         }
 

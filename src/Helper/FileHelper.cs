@@ -21,7 +21,7 @@ namespace Elnolin.Plugins.Photobook.Helper
 		/// Parses the text before the first '_', so "42_abc.jpg" gives 42. Returns 0 for blank
 		/// names, a missing or leading '_', or text that is not a long.
 		/// </summary>
-		public static long GetKeyPartFromAssetFileName(string fileName)
+		public static long GetKeyPartFromAssetFileName(this string fileName)
 		{
 			long key;
 

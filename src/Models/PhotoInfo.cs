@@ -71,6 +71,36 @@ namespace Elnolin.Plugins.Photobook.Models
             }
         }
 
+        public bool IsLocalFile
+        {
+            get
+            {
+                return MediaItem.IsLocalFile;
+            }
+        }
+
+        /// <summary>
+        /// Gets the name of the original file
+        /// </summary>
+        public string FileName
+        {
+            get
+            {
+                return Path.GetFileName(Uri.LocalPath);
+            }
+        }
+
+        /// <summary>
+        /// Gets the name of the folder the original file lies in
+        /// </summary>
+        public string FolderName
+        {
+            get
+            {
+                return Path.GetFileName(Path.GetDirectoryName(Uri.LocalPath));
+            }
+        }
+
         /// <summary>
         /// Get the FileModificationTime
         /// </summary>
@@ -178,6 +208,16 @@ namespace Elnolin.Plugins.Photobook.Models
             file.Folder = folder;
 
             return Create(file);
+        }
+
+        /// <summary>
+        /// Creates a PhotoInfo as above, with the usage its slideshow row gives the file.
+        /// </summary>
+        public static PhotoInfo Create(File file, Folder folder, Drive drive, PhotoUsages usage)
+        {
+            var photoInfo = Create(file, folder, drive);
+            photoInfo.Usage = usage;
+            return photoInfo;
         }
 
         /// <summary>

@@ -27,6 +27,11 @@ namespace Elnolin.Plugins.Photobook.Models
 		InAssetBasketOnly = 1 << 29,
 
 		/// <summary>
+		///		Photo was added to the project by a task button, outside the editor.
+		/// </summary>
+		TaskButton = 1 << 30,
+
+		/// <summary>
 		///     Mask to get/filter the photo usage.
 		/// </summary>
 		UsageMask = 7 << 28,

@@ -289,6 +289,15 @@ namespace Elnolin.Plugins.Photobook.Properties {
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
+        public bool bringCloudFilesLocal {
+            get {
+                return ((bool)(this["bringCloudFilesLocal"]));
+            }
+        }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool ShowBackEndVersionInformation {
             get {
                 return ((bool)(this["ShowBackEndVersionInformation"]));

@@ -16,6 +16,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         /// should be built on the UI thread for replies to arrive there.
         /// </summary>
         private readonly Dispatcher dispatcher = Dispatcher.CurrentDispatcher;
+        private string url;
+        private string errorMessage;
 
         /// <summary>
         /// Initializes a new <see cref="LoadImageRequest"/>.
@@ -28,6 +30,37 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 throw new ArgumentNullException("replyCallback");
 
             this.replyCallback = replyCallback;
+        }
+
+        /// <summary>
+        /// Setting the URL answers the request with it, on the dispatcher.
+        /// </summary>
+        public string Url
+        {
+            get { return url; }
+            set
+            {
+                url = value;
+                Reply(LoadImageResult.CreateSuccessResult(value));
+            }
+        }
+
+        /// <summary>
+        /// Setting an error message answers the request with that error, on the dispatcher.
+        /// </summary>
+        public string ErrorMessage
+        {
+            get { return errorMessage; }
+            set
+            {
+                errorMessage = value;
+                Reply(LoadImageResult.CreateErrorResult(value));
+            }
+        }
+
+        private void Reply(LoadImageResult result)
+        {
+            this.dispatcher.BeginInvoke((Action)(() => replyCallback(result)));
         }
 
         /// <summary>

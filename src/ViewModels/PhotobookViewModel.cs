@@ -611,7 +611,9 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                     var photoInfos = from file in mediaLibrary.Entities.File.Where(item => newFileKeys.Contains(item.PKFile)).AsEnumerable()
                                      from folder in mediaLibrary.Entities.Folder.Where(item => item.PKFolder == file.FKFolder).AsEnumerable()
                                      from drive in mediaLibrary.Entities.Drive.Where(item => item.PKDrive == folder.FKDrive).AsEnumerable()
-                                     select PhotoInfo.Create(file, folder, drive);
+                                     let usage = mediaLibrary.Entities.SlideshowFile.Where(item => item.FKSlideshow == slideshowEntity.PKSlideshow && item.FKFile == file.PKFile)
+                                         .Select(item => (PhotoUsages)(item.Position & (int)PhotoUsages.UsageMask)).FirstOrDefault()
+                                     select PhotoInfo.Create(file, folder, drive, usage);
 
                     // Fix for usecase "button added to project but not in SelectionSlot_Files anymore"
                     dispatcher.Invoke(new Action(() =>
@@ -687,7 +689,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
 
                     var result = (from entry in photoInfos
-                                  where !entry.IsBroken
+                                  where !entry.IsBroken && entry.TryCreatePhoto(ProjectLayout, ref deferredThumbnails)
                                   select entry).ToArray();
 
                     // An entry with the same file key replaces the one already stored.
@@ -747,10 +749,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             return libraryAdapter.Invoke(
                 mediaLibrary =>
                 {
-                    // Only rows with no bits set under PhotoUsages.Mask are taken.
+                    // Only rows with no bits set under PhotoUsages.UsageMask are taken.
                     var result = from slideshowKey in new[] { slideshowEntity.PKSlideshow }
                                  from slideshowFile in mediaLibrary.Entities.SlideshowFile.Where(entry =>
-                                     entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.Mask) == 0).
+                                     entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.UsageMask) == 0).
                                                               AsEnumerable()
                                  let x = new { slideshowFile.FKFile, slideshowFile.Position }
                                  from file in mediaLibrary.Entities.File.Where(entry => entry.PKFile == x.FKFile).
@@ -806,11 +808,14 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                         }
                     }
 
-                    var loadedAssets = (from item in result where !item.IsBroken select item).ToList();
+                    var deferredThumbnails = new List<DeferredThumbnailCreation>();
+                    var loadedAssets = (from item in result where !item.IsBroken && item.TryCreatePhoto(ProjectLayout, ref deferredThumbnails) select item).ToList();
                     foreach (var item in loadedAssets)
                     {
                         assets[item.FileKey] = item;
                     }
+
+                    BeginCreateDeferredThumbnails(deferredThumbnails);
 
                     return loadedAssets.Select(item => item.Photo).ToList();
                 },
@@ -1100,7 +1105,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                         var key = item.Key;
                         // Position counts from 1 and is OR-ed with the usage flag, so the counter
                         // and the usage share one column. Readers separate them with
-                        // PhotoUsages.Mask.
+                        // PhotoUsages.UsageMask.
                         var usage = position | (int)item.Usage;
                         // The counter also advances for a repeated key that is skipped below, so
                         // stored positions can have gaps.
@@ -1183,7 +1188,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             {
                 var slideshowKey = slideshowEntity.PKSlideshow;
                 var fileKeys = new HashSet<long>(mediaLibrary.Entities.SlideshowFile.Where(
-                    entry => entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.Mask) == 0).Select(
+                    entry => entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.UsageMask) == 0).Select(
                         entry => entry.FKFile));
 
                 var photoInfos = (from asset in assets
@@ -1344,8 +1349,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                                                    {
                                                        var dimensions = photoFileInfo.ImageWidth + "x" + photoFileInfo.ImageHeight;
 
-                                                       Debug.Print("Offline asset dimensions are not the same, expected: 970x790, got: {0}.", dimensions);
-                                                       Trace.Assert(false, String.Format("Offline asset dimensions are not the same, expected: 970x790, got: {0}.", dimensions));
+                                                       var expected = offlineAsset.Photo.Width + "x" + offlineAsset.Photo.Height;
+
+                                                       Debug.Print("Offline asset dimensions are not the same, expected: {0}, got: {1}.", expected, dimensions);
+                                                       Trace.Assert(false, String.Format("Offline asset dimensions are not the same, expected: {0}, got: {1}.", expected, dimensions));
                                                    }
 
                                                    ImageSourceReference.Provider.StartBackgroundLoading(
@@ -1360,6 +1367,14 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                                                    MHStackTrace.Instance.Trace(e);
                                                }
                                            });
+        }
+
+        /// <summary>
+        /// The URL of the first of the files found for an image.
+        /// </summary>
+        private static string ResolveUrl(FileInfo[] files)
+        {
+            return new Uri(files[0].FullName).AbsoluteUri;
         }
 
         /// <summary>

@@ -698,6 +698,19 @@ namespace Elnolin.Sdk.ViewModels
 		}
 
 		/// <summary>
+		/// The cloud service and account a cloud file belongs to; null for the library's own files.
+		/// </summary>
+		public string CloudServiceName
+		{
+			get { return null; }
+		}
+
+		public string CloudAccountName
+		{
+			get { return null; }
+		}
+
+		/// <summary>
 		/// A file is offline when the drive it lies on is not there.
 		/// </summary>
 		public bool IsFileOffline
@@ -1001,7 +1014,7 @@ namespace Elnolin.Sdk.ViewModels
 		public SidebarCategory(string categoryId, string title)
 			: base(null, (string)null, null)
 		{
-			CategoryId = categoryId;
+			Id = categoryId;
 			SidebarTitle = title;
 			items.CollectionChanged += (sender, e) =>
 			{
@@ -1012,7 +1025,7 @@ namespace Elnolin.Sdk.ViewModels
 			};
 		}
 
-		public string CategoryId { get; private set; }
+		public string Id { get; private set; }
 
 		public IList Items
 		{
@@ -1047,9 +1060,9 @@ namespace Elnolin.Sdk.ViewModels
 			var items = exports.Select(export => new { export.Metadata.ParentId, Item = export.Value }).ToList();
 			foreach (var category in items.Select(item => item.Item).OfType<SidebarCategory>())
 			{
-				var fixedItems = items.Where(item => item.ParentId == category.CategoryId).Select(item => item.Item).ToList();
+				var fixedItems = items.Where(item => item.ParentId == category.Id).Select(item => item.Item).ToList();
 				var providers = container.GetExports<IItemsProvider, ISidebarItemsProviderMetadata>()
-					.Where(export => export.Metadata.CategoryId == category.CategoryId)
+					.Where(export => export.Metadata.CategoryId == category.Id)
 					.Select(export => export.Value.Items)
 					.ToList();
 				var target = category;

@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+using Ellemex.MediaLibrary;
+using Elnolin.Plugins.Photobook.Helper;
+using Elnolin.Sdk.ViewModels;
+
+namespace Elnolin.Plugins.Photobook.ViewModels
+{
+    /// <summary>
+    /// Describes where a project image came from: the library file whose key its name carries, with
+    /// that file's name, folder, cloud service and account, its address when it is not on this
+    /// computer, and its size. All are empty when the key names no library file.
+    /// </summary>
+    internal class PhotoFileInfo
+    {
+        public PhotoFileInfo(FileInfo file)
+        {
+            if (file == null) throw new ArgumentNullException("file");
+
+            long key = file.Name.GetKeyPartFromAssetFileName();
+            var item = MediaLibraries.LocalLibrary.Invoke(mediaLibrary =>
+                (from x in mediaLibrary.Entities.File
+                 where x.PKFile == key
+                 from folder in mediaLibrary.Entities.Folder
+                 where x.FKFolder == folder.PKFolder
+                 from drive in mediaLibrary.Entities.Drive
+                 where folder.FKDrive == drive.PKDrive
+                 select new { File = x, Folder = folder, Drive = drive })
+                .AsEnumerable()
+                .Select(entry =>
+                {
+                    entry.Folder.Drive = entry.Drive;
+                    entry.File.Folder = entry.Folder;
+                    return new LibraryItemViewModel(entry.File);
+                })
+                .FirstOrDefault());
+
+            if (item != null)
+            {
+                CloudBaseFilename = Path.GetFileName(item.Uri.LocalPath);
+                CloudFolderName = Path.GetFileName(Path.GetDirectoryName(item.Uri.LocalPath));
+                CloudServiceName = item.CloudServiceName;
+                CloudAccountName = item.CloudAccountName;
+                ImageUri = item.IsLocalFile ? null : item.Uri;
+                ImageWidth = item.Width;
+                ImageHeight = item.Height;
+            }
+        }
+
+        public string CloudBaseFilename { get; private set; }
+
+        public string CloudFolderName { get; private set; }
+
+        public string CloudServiceName { get; private set; }
+
+        public string CloudAccountName { get; private set; }
+
+        public Uri ImageUri { get; private set; }
+
+        public int ImageWidth { get; private set; }
+
+        public int ImageHeight { get; private set; }
+    }
+}
