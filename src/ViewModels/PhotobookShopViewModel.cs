@@ -331,7 +331,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
 			try
 			{
-				result.Order.Language = CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName;
+				result.Order.Language = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
 				var uploadQueueManager = CompositionHelper.Default.Container.GetExportedValue<UploadQueueManager>();
 				result.Text = uploadQueueManager.PhotoServiceProxy.GetAssetListAndOrderInfo(result.Order.Id, result.Order.TwoLetterIsoRegionName, result.Order.Language);
 			}
