@@ -71,6 +71,14 @@ namespace Elnolin.Plugins.Photobook.Views
 		/// Raises the <see cref="E:System.Windows.UIElement.KeyDown"/> event.
 		/// </summary>
 		/// <param name="e">The <see cref="T:System.Windows.Input.KeyEventArgs"/> that contains the event data.</param>
+		/// <summary>
+		/// The view model works on the items selected in the list.
+		/// </summary>
+		private void projectList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			((ViewModels.ProjectBrowsingViewModel)this.DataContext).SetSelectedItems(this.projectList.SelectedItems);
+		}
+
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			if (e == null) throw new ArgumentNullException("e");

@@ -296,7 +296,7 @@ namespace Elnolin.Sdk.Composition
 
 	/// <summary>
 	/// Holds the entries a plug-in adds to a host menu; the host shows them in the menu whose id the
-	/// container is exported under.
+	/// container is exported under, with the container's data context when it has one.
 	/// </summary>
 	public class CompositionItemsContainer : ItemsControl
 	{
@@ -313,6 +313,12 @@ namespace Elnolin.Sdk.Composition
 				foreach (var item in container.Items.Cast<object>().ToList())
 				{
 					container.Items.Remove(item);
+					var element = item as FrameworkElement;
+					if (element != null && container.DataContext != null)
+					{
+						element.DataContext = container.DataContext;
+					}
+
 					menu.Items.Add(item);
 				}
 			}

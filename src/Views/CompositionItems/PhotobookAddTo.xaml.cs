@@ -2,6 +2,8 @@ namespace Elnolin.Plugins.Photobook.Views.CompositionItems
 {
 	using System.ComponentModel.Composition;
 	using System.Windows;
+	using Elnolin.Plugins.Photobook.ViewModels;
+	using Elnolin.Sdk;
 	using Elnolin.Sdk.Attributes;
 	using Elnolin.Sdk.Composition;
 
@@ -26,6 +28,7 @@ namespace Elnolin.Plugins.Photobook.Views.CompositionItems
 		public PhotobookAddTo()
 		{
 			this.InitializeComponent();
+			this.DataContext = CompositionHelper.Default.Container.GetExportedValue<ProjectBrowsingViewModel>();
 		}
 	}
 }
