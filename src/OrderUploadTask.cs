@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Threading;
 using Ellemex.Framework.MediaLibrary.Helper;
 using Elnolin.Plugins.Photobook.Models;
 using Elnolin.Plugins.Photobook.PhotoService;
@@ -25,7 +26,7 @@ namespace Elnolin.Plugins.Photobook
         private volatile bool isAborted;
 
         /// <summary>
-        /// Must be created on the UI thread, which shows its progress.
+        /// Must be created on the UI thread; its progress is shown there once the thread is free.
         /// </summary>
         public OrderUploadTask(OrderUploadLayout layout)
         {
@@ -37,7 +38,7 @@ namespace Elnolin.Plugins.Photobook
             {
                 Description = Strings.IDS_PHOTOBOOKPLUGIN_NAME_UPLOAD.Replace("[PROJECT_NAME]", layout.PhotobookName)
             };
-            UploadProgress.Show();
+            UploadProgress.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(UploadProgress.Show));
         }
 
         /// <summary>

@@ -28,6 +28,11 @@ namespace Elnolin.Plugins.Photobook.ViewModels
     internal class ImageSourceProvider
     {
         /// <summary>
+        /// Marks the URL of an image that is not made yet.
+        /// </summary>
+        private const string ExternalResourceUriPrefix = "{external}";
+
+        /// <summary>
         /// Works in the background. Without overwrite an existing copy is kept.
         /// </summary>
         public void StartBackgroundLoading(string url, string sourcePath, LoadImageRequest request, ProjectLayout projectLayout, bool overwrite)
@@ -40,7 +45,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         /// </summary>
         internal static void Load(string url, string sourcePath, LoadImageRequest request, ProjectLayout projectLayout, bool overwrite)
         {
-            var target = new FileInfo(new Uri(PhotobookViewModel.RemoveExternalPrefix(url)).LocalPath);
+            string address = url.StartsWith(ExternalResourceUriPrefix, StringComparison.Ordinal) ? url.Substring(ExternalResourceUriPrefix.Length) : url;
+            var target = new FileInfo(new Uri(address).LocalPath);
             var size = String.Equals(target.DirectoryName, projectLayout.ThumbnailFolder.FullName, StringComparison.OrdinalIgnoreCase) ? MediaClipSize.Thumbnail : MediaClipSize.Web;
 
             if ((overwrite || !target.Exists)

@@ -60,7 +60,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
         private void Reply(LoadImageResult result)
         {
-            this.dispatcher.BeginInvoke((Action)(() => replyCallback(result)));
+            this.dispatcher.BeginInvoke(DispatcherPriority.Normal, (Action)(() => replyCallback(result)));
         }
 
         /// <summary>

@@ -158,6 +158,7 @@ namespace PhotoService.Replacement
 		{
 			var request = context.Request;
 			var response = context.Response;
+			response.KeepAlive = false;
 			try
 			{
 				string[] path = request.Url.AbsolutePath.Trim('/').Split('/').Select(Uri.UnescapeDataString).ToArray();
@@ -346,13 +347,25 @@ namespace PhotoService.Replacement
 			return Encoding.UTF8.GetBytes(text);
 		}
 
+		/// <summary>
+		/// Reads as many bytes as the request announces, and no further.
+		/// </summary>
 		private static byte[] ReadBody(HttpListenerRequest request)
 		{
-			using (var body = new MemoryStream())
+			var body = new byte[request.ContentLength64];
+			int read = 0;
+			while (read < body.Length)
 			{
-				request.InputStream.CopyTo(body);
-				return body.ToArray();
+				int count = request.InputStream.Read(body, read, body.Length - read);
+				if (count == 0)
+				{
+					throw new EndOfStreamException("The request ended before its announced length.");
+				}
+
+				read += count;
 			}
+
+			return body;
 		}
 	}
 }
