@@ -258,6 +258,16 @@ namespace PhotoService.Replacement
 				return null;
 			}
 
+			if (method == "GET" && path.Length == 2 && path[0] == "photo-products" && path[1] == "Start.aspx")
+			{
+				return Text(CataloguePage());
+			}
+
+			if (method == "GET" && path.Length == 1 && path[0] == "weblink")
+			{
+				return Text("<html><body>Help page " + WebUtility.HtmlEncode(request.QueryString["id"]) + "</body></html>");
+			}
+
 			if (method == "GET" && path.Length == 2 && path[0] == "item" && path[1] == "country")
 			{
 				return Text(CountryLabels(request.Headers["Accept-Language"]).ToString());
@@ -340,6 +350,29 @@ namespace PhotoService.Replacement
 				new XElement(model + "bookPhotos"),
 				Enumerable.Range(1, 24).Select(page => new XElement(model + "page",
 					new XElement(collage + "photoElement", new XAttribute("fileName", String.Empty), new XAttribute("width", "800"), new XAttribute("height", "600")))));
+		}
+
+		/// <summary>
+		/// The product catalogue: a country choice and a product of each kind; the page calls the
+		/// plug-in through window.external.
+		/// </summary>
+		private string CataloguePage()
+		{
+			var page = new StringBuilder("<html><body><h1>Photo products</h1><p><select onchange=\"window.external.OnCountrySelected(this.value)\">");
+			foreach (var code in SupportedCountries)
+			{
+				page.AppendFormat(CultureInfo.InvariantCulture, "<option value=\"{0}\">{1}</option>", code.ToLowerInvariant(), code);
+			}
+
+			page.Append("</select></p>");
+			var products = new[] { new { Type = 0, Id = "photobook-a4", Name = "Photo book" }, new { Type = 1, Id = "calendar-a3", Name = "Calendar" }, new { Type = 2, Id = "card-folded", Name = "Greeting card" } };
+			foreach (var product in products)
+			{
+				page.AppendFormat(CultureInfo.InvariantCulture,
+					"<p><button onclick=\"window.external.OnProductSelected({0}, '{1}', 'themes/{1}')\">{2}</button></p>", product.Type, product.Id, product.Name);
+			}
+
+			return page.Append("</body></html>").ToString();
 		}
 
 		private static byte[] Text(string text)
