@@ -1,12 +1,15 @@
 // Stand-in for view models of the host application that the plug-in works with: the image library
-// (whose selected photos new projects start from) and the store, which stays unpaid: it reports a
-// purchase or a country mismatch only when a test's own call asks it to.
+// (whose selected photos new projects start from), the image editor, and the store, which stays
+// unpaid: it reports a purchase or a country mismatch only when a test's own call asks it to.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Windows.Threading;
 using Ellemex.Framework.MediaLibrary;
 using Ellemex.Framework.SmmContracts.MediaLibrary;
 using Ellemex.License;
@@ -107,6 +110,47 @@ namespace Elnolin.Sdk.ViewModels
 				})
 				.ToList());
 			ReportPropertyChanged("Items");
+		}
+	}
+
+	/// <summary>
+	/// The host's image editor, opened on library items: it turns each image a quarter to the right,
+	/// saves it in place, reports the files as changed and goes back to the view it came from.
+	/// </summary>
+	[ExportViewModel("MainViewMode.ImageEdit")]
+	public class ImageEditorViewModel : MainViewModelBase
+	{
+		public override string Title
+		{
+			get { return "IDS_IMAGE_EDITOR"; }
+		}
+
+		public override bool IsBrowsingView
+		{
+			get { return false; }
+		}
+
+		protected override LibraryAdapter LibraryAdapter
+		{
+			get { return MediaLibraries.LocalLibrary; }
+		}
+
+		protected override void OnActivated()
+		{
+			base.OnActivated();
+			var items = (ItemContext as IEnumerable<LibraryItemViewModel> ?? Enumerable.Empty<LibraryItemViewModel>()).ToList();
+			foreach (var item in items)
+			{
+				string path = item.Uri.LocalPath;
+				using (var image = Image.FromStream(new MemoryStream(System.IO.File.ReadAllBytes(path))))
+				{
+					image.RotateFlip(RotateFlipType.Rotate90FlipNone);
+					image.Save(path, image.RawFormat);
+				}
+			}
+
+			LibraryAdapter.ReportFilesChanged(items.Select(item => item.File).ToList(), null);
+			Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(GoBack));
 		}
 	}
 

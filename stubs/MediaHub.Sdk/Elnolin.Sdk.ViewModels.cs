@@ -459,7 +459,17 @@ namespace Elnolin.Sdk.ViewModels
 		/// </summary>
 		public ICommand EditImageCommand
 		{
-			get { return new HostCommand(parameter => ImageEditor.Edit(CurrentViewModel as IEditImageItemsProvider)); }
+			get
+			{
+				return new HostCommand(parameter =>
+				{
+					var provider = CurrentViewModel as IEditImageItemsProvider;
+					if (provider != null && provider.Items != null)
+					{
+						TrySelectView("MainViewMode.ImageEdit", provider.Items.OfType<LibraryItemViewModel>().ToList());
+					}
+				});
+			}
 		}
 
 		public ICommand OpenFileDialogCommand
@@ -594,35 +604,6 @@ namespace Elnolin.Sdk.ViewModels
 		public void Execute(object parameter)
 		{
 			execute(parameter);
-		}
-	}
-
-	/// <summary>
-	/// The host's image editor: turns each image a quarter to the right and saves it in place, then
-	/// reports the files as changed.
-	/// </summary>
-	internal static class ImageEditor
-	{
-		public static void Edit(IEditImageItemsProvider provider)
-		{
-			if (provider == null || provider.Items == null)
-			{
-				return;
-			}
-
-			var items = provider.Items.OfType<LibraryItemViewModel>().ToList();
-			foreach (var item in items)
-			{
-				string path = item.Uri.LocalPath;
-				byte[] data = System.IO.File.ReadAllBytes(path);
-				using (var image = System.Drawing.Image.FromStream(new MemoryStream(data)))
-				{
-					image.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
-					image.Save(path, image.RawFormat);
-				}
-			}
-
-			Ellemex.MediaLibrary.MediaLibraries.LocalLibrary.ReportFilesChanged(items.Select(item => item.File).ToList(), null);
 		}
 	}
 

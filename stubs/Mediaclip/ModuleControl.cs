@@ -1,6 +1,6 @@
 // Stand-in for the designer module (Mediaclip.Modules.Flash.ExternalInterface): a plain WinForms control
 // with the module's configuration, calls and events, and no Flash and no rendering. It keeps the
-// project document and the photos it was given, fills a new project's pages with the selected photos,
+// project document and the photos it was given, gives each selected photo that no page shows a page,
 // and offers the module's user actions as buttons; its checkout posts the project to the gateway,
 // which answers the new order's id.
 using System;
@@ -466,7 +466,8 @@ namespace Mediaclip.Modules.Flash.ExternalInterface
 		}
 
 		/// <summary>
-		/// Hands the host a reader over the project document, with a blank cover thumbnail.
+		/// Hands the host a reader over the project document, with a blank cover thumbnail. Selected
+		/// photos that no page shows yet get a page each.
 		/// </summary>
 		public void CreateLocalSaveDocument()
 		{
@@ -475,29 +476,34 @@ namespace Mediaclip.Modules.Flash.ExternalInterface
 				document = CreateDocument();
 			}
 
+			XNamespace collage = "Mediaclip.Modules.Model.Collage";
+			var model = document.Root.Name.Namespace;
+			var placed = new HashSet<string>(document.Descendants().Attributes("fileName").Select(attribute => attribute.Value));
+			foreach (var photo in selection.Where(photo => !placed.Contains(photo.Filename)))
+			{
+				document.Root.Add(new XElement(model + "page",
+					new XElement(collage + "photoElement",
+						new XAttribute("fileName", photo.Filename),
+						new XAttribute("width", photo.Width),
+						new XAttribute("height", photo.Height))));
+			}
+
 			string text = document.ToString();
 			Raise(ModuleCreateLocalSaveDocumentComplete, new ModuleCreateLocalSaveDocumentCompleteEventArgs(ProjectReaderFactory.Create(text), CreateThumbnail()));
 		}
 
 		/// <summary>
-		/// A new project of the module's product: one page for each selected photo.
+		/// A new project of the module's product, without pages.
 		/// </summary>
 		private XDocument CreateDocument()
 		{
 			string kind = ModuleName.StartsWith("Calendar", StringComparison.Ordinal) ? "Calendar"
 				: ModuleName.StartsWith("GreetingCard", StringComparison.Ordinal) ? "GreetingCard" : "Photobook";
 			XNamespace model = "Mediaclip." + kind + ".Model";
-			XNamespace collage = "Mediaclip.Modules.Model.Collage";
 			string rootName = kind == "GreetingCard" ? "greetingCard" : kind.ToLowerInvariant();
 			return new XDocument(new XElement(model + rootName,
 				new XAttribute("productId", String.IsNullOrEmpty(ProductId) ? ModuleName : ProductId),
-				new XAttribute("themeUrl", String.IsNullOrEmpty(ThemeUrl) ? "themes/default" : ThemeUrl),
-				new XElement(model + "bookPhotos", selection.Select(photo => new XElement(model + "photo", photo.Filename))),
-				selection.Select(photo => new XElement(model + "page",
-					new XElement(collage + "photoElement",
-						new XAttribute("fileName", photo.Filename),
-						new XAttribute("width", photo.Width),
-						new XAttribute("height", photo.Height))))));
+				new XAttribute("themeUrl", String.IsNullOrEmpty(ThemeUrl) ? "themes/default" : ThemeUrl)));
 		}
 
 		private void RenameInDocument(string oldFilename, string newFilename)
