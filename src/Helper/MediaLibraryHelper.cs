@@ -20,33 +20,41 @@ namespace Elnolin.Plugins.Photobook.Helper
         {
             MediaLibraries.LocalLibrary.BeginInvoke(mediaLibrary =>
             {
-                var items = new List<LibraryItemViewModel>();
-                var entities = mediaLibrary.Entities;
-
-                // Find files in the local library
-                var request = from fileKey in fileKeys
-                              from x in entities.File
-                              where fileKey == x.PKFile
-                              from folder in entities.Folder
-                              where x.FKFolder == folder.PKFolder
-                              from drive in entities.Drive
-                              where folder.FKDrive == drive.PKDrive
-                              select new { File = x, Folder = folder, Drive = drive };
-
-                foreach (var item in request)
-                {
-                    // Links drive to folder and folder to file by hand so the view model can reach
-                    // the whole path from the file alone; the query only returns the three rows
-                    // side by side.
-                    item.Folder.Drive = item.Drive;
-                    item.File.Folder = item.Folder;
-                    items.Add(new LibraryItemViewModel(item.File));
-                }
-
                 // Runs inside the library invoke, so the callback is called on that context and
                 // not on the caller's thread.
-                callback(items);
+                callback(GetItems(mediaLibrary, fileKeys));
             });
+        }
+
+        /// <summary>
+        /// The library items of the keys; must run on the library's thread.
+        /// </summary>
+        public static List<LibraryItemViewModel> GetItems(MediaLibrary mediaLibrary, IEnumerable<long> fileKeys)
+        {
+            var items = new List<LibraryItemViewModel>();
+            var entities = mediaLibrary.Entities;
+
+            // Find files in the local library
+            var request = from fileKey in fileKeys
+                          from x in entities.File
+                          where fileKey == x.PKFile
+                          from folder in entities.Folder
+                          where x.FKFolder == folder.PKFolder
+                          from drive in entities.Drive
+                          where folder.FKDrive == drive.PKDrive
+                          select new { File = x, Folder = folder, Drive = drive };
+
+            foreach (var item in request)
+            {
+                // Links drive to folder and folder to file by hand so the view model can reach
+                // the whole path from the file alone; the query only returns the three rows
+                // side by side.
+                item.Folder.Drive = item.Drive;
+                item.File.Folder = item.Folder;
+                items.Add(new LibraryItemViewModel(item.File));
+            }
+
+            return items;
         }
     }
 }

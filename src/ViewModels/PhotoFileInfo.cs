@@ -19,22 +19,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             if (file == null) throw new ArgumentNullException("file");
 
             long key = file.Name.GetKeyPartFromAssetFileName();
-            var item = MediaLibraries.LocalLibrary.Invoke(mediaLibrary =>
-                (from x in mediaLibrary.Entities.File
-                 where x.PKFile == key
-                 from folder in mediaLibrary.Entities.Folder
-                 where x.FKFolder == folder.PKFolder
-                 from drive in mediaLibrary.Entities.Drive
-                 where folder.FKDrive == drive.PKDrive
-                 select new { File = x, Folder = folder, Drive = drive })
-                .AsEnumerable()
-                .Select(entry =>
-                {
-                    entry.Folder.Drive = entry.Drive;
-                    entry.File.Folder = entry.Folder;
-                    return new LibraryItemViewModel(entry.File);
-                })
-                .FirstOrDefault());
+            var item = MediaLibraries.LocalLibrary.Invoke(mediaLibrary => MediaLibraryHelper.GetItems(mediaLibrary, new[] { key }).FirstOrDefault());
 
             if (item != null)
             {
