@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Ellemex.MediaLibrary;
 using Elnolin.Plugins.Photobook.Helper;
-using Elnolin.Sdk.ViewModels;
 
 namespace Elnolin.Plugins.Photobook.ViewModels
 {

@@ -270,6 +270,11 @@ namespace Elnolin.Sdk.ViewModels
 		{
 			ViewMode = viewMode;
 			IsActive = true;
+			if (observedLibrary != null)
+			{
+				observedLibrary.FilesChanged -= Library_FilesChanged;
+			}
+
 			observedLibrary = LibraryAdapter;
 			if (observedLibrary != null)
 			{
