@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Ellemex.MediaLibrary;
 using Elnolin.Plugins.Photobook.Helper;
+using Elnolin.Plugins.Photobook.Models;
 
 namespace Elnolin.Plugins.Photobook.ViewModels
 {
@@ -22,8 +23,9 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
             if (item != null)
             {
-                CloudBaseFilename = Path.GetFileName(item.Uri.LocalPath);
-                CloudFolderName = Path.GetFileName(Path.GetDirectoryName(item.Uri.LocalPath));
+                var origin = new PhotoInfo(item);
+                CloudBaseFilename = origin.FileName;
+                CloudFolderName = origin.FolderName;
                 CloudServiceName = item.CloudServiceName;
                 CloudAccountName = item.CloudAccountName;
                 ImageUri = item.IsLocalFile ? null : item.Uri;
