@@ -158,7 +158,6 @@ namespace Ellemex.Library
 	{
 		private readonly ObservableCollection<TSource> source;
 		private readonly Func<TSource, TTarget> converter;
-		private readonly List<TSource> sourceItems = new List<TSource>();
 
 		public ObservableWrappedCollection(ObservableCollection<TSource> source, Func<TSource, TTarget> converter)
 		{
@@ -177,7 +176,6 @@ namespace Ellemex.Library
 				case NotifyCollectionChangedAction.Add:
 					for (int i = 0; i < e.NewItems.Count; i++)
 					{
-						sourceItems.Insert(e.NewStartingIndex + i, (TSource)e.NewItems[i]);
 						InsertItem(e.NewStartingIndex + i, converter((TSource)e.NewItems[i]));
 					}
 
@@ -185,7 +183,6 @@ namespace Ellemex.Library
 				case NotifyCollectionChangedAction.Remove:
 					for (int i = 0; i < e.OldItems.Count; i++)
 					{
-						sourceItems.RemoveAt(e.OldStartingIndex);
 						RemoveItem(e.OldStartingIndex);
 					}
 
@@ -199,10 +196,8 @@ namespace Ellemex.Library
 		private void Reset()
 		{
 			ClearItems();
-			sourceItems.Clear();
 			foreach (var item in source)
 			{
-				sourceItems.Add(item);
 				Add(converter(item));
 			}
 		}
