@@ -37,6 +37,11 @@ namespace Elnolin.Plugins.Photobook.Models
 		UsageMask = 7 << 28,
 
 		/// <summary>
+		///     Mask of the usage whose photos are not loaded as the project's photos.
+		/// </summary>
+		Mask = InAssetBasketOnly,
+
+		/// <summary>
 		///     Mask to get/filter the page index and the photo position.
 		/// </summary>
 		PositionMask = PhotoSelection - 1

@@ -749,10 +749,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             return libraryAdapter.Invoke(
                 mediaLibrary =>
                 {
-                    // Only rows with no bits set under PhotoUsages.UsageMask are taken.
+                    // Only rows with no bits set under PhotoUsages.Mask are taken.
                     var result = from slideshowKey in new[] { slideshowEntity.PKSlideshow }
                                  from slideshowFile in mediaLibrary.Entities.SlideshowFile.Where(entry =>
-                                     entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.UsageMask) == 0).
+                                     entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.Mask) == 0).
                                                               AsEnumerable()
                                  let x = new { slideshowFile.FKFile, slideshowFile.Position }
                                  from file in mediaLibrary.Entities.File.Where(entry => entry.PKFile == x.FKFile).
@@ -1105,7 +1105,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                         var key = item.Key;
                         // Position counts from 1 and is OR-ed with the usage flag, so the counter
                         // and the usage share one column. Readers separate them with
-                        // PhotoUsages.UsageMask.
+                        // PhotoUsages.Mask.
                         var usage = position | (int)item.Usage;
                         // The counter also advances for a repeated key that is skipped below, so
                         // stored positions can have gaps.
@@ -1188,7 +1188,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             {
                 var slideshowKey = slideshowEntity.PKSlideshow;
                 var fileKeys = new HashSet<long>(mediaLibrary.Entities.SlideshowFile.Where(
-                    entry => entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.UsageMask) == 0).Select(
+                    entry => entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.Mask) == 0).Select(
                         entry => entry.FKFile));
 
                 var photoInfos = (from asset in assets

@@ -115,7 +115,8 @@ namespace Elnolin.Sdk.ViewModels
 
 	/// <summary>
 	/// The host's image editor, opened on library items: it turns each image a quarter to the right,
-	/// saves it in place, reports the files as changed and goes back to the view it came from.
+	/// saves it in place, updates the files' rows, reports the files as changed and goes back to
+	/// the view it came from.
 	/// </summary>
 	[ExportViewModel("MainViewMode.ImageEdit")]
 	public class ImageEditorViewModel : MainViewModelBase
@@ -146,8 +147,20 @@ namespace Elnolin.Sdk.ViewModels
 				{
 					image.RotateFlip(RotateFlipType.Rotate90FlipNone);
 					image.Save(path, image.RawFormat);
+					var info = new FileInfo(path);
+					var file = item.File;
+					int width = image.Width, height = image.Height;
+					LibraryAdapter.Invoke(library =>
+					{
+						file.Size = info.Length;
+						file.ModificationTime = info.LastWriteTime;
+						file.Width = width;
+						file.Height = height;
+					});
 				}
 			}
+
+			LibraryAdapter.Invoke(library => library.Save());
 
 			LibraryAdapter.ReportFilesChanged(items.Select(item => item.File).ToList(), null);
 			Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(GoBack));

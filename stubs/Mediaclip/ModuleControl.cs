@@ -362,6 +362,11 @@ namespace Mediaclip.Modules.Flash.ExternalInterface
 		/// </summary>
 		public void LoadModule()
 		{
+			if (InvokedOnOwnThread(LoadModule))
+			{
+				return;
+			}
+
 			var token = new ModuleInitToken(parameters =>
 			{
 				selection.Clear();
@@ -376,6 +381,11 @@ namespace Mediaclip.Modules.Flash.ExternalInterface
 
 		public void UnloadModule()
 		{
+			if (InvokedOnOwnThread(UnloadModule))
+			{
+				return;
+			}
+
 			isLoaded = false;
 			Raise(ModuleCloseComplete, new ModuleCloseCompleteEventArgs());
 		}
@@ -401,6 +411,11 @@ namespace Mediaclip.Modules.Flash.ExternalInterface
 		/// </summary>
 		public void ReloadAlbums()
 		{
+			if (InvokedOnOwnThread(ReloadAlbums))
+			{
+				return;
+			}
+
 			Raise(ModuleGetPhotoNodes, new ModuleGetPhotoNodesEventArgs(photos =>
 			{
 				rootAlbum.Clear();
@@ -471,6 +486,11 @@ namespace Mediaclip.Modules.Flash.ExternalInterface
 		/// </summary>
 		public void CreateLocalSaveDocument()
 		{
+			if (InvokedOnOwnThread(CreateLocalSaveDocument))
+			{
+				return;
+			}
+
 			if (document == null)
 			{
 				document = CreateDocument();
@@ -598,6 +618,22 @@ namespace Mediaclip.Modules.Flash.ExternalInterface
 			}
 
 			photoList.DataSource = GetRootAlbumPhotoFilenames();
+		}
+
+		/// <summary>
+		/// Carries a call that raises events out on the control's own thread when it is made from
+		/// another one, as the module does, so its events reach the host there. Answers false on
+		/// the control's own thread.
+		/// </summary>
+		private bool InvokedOnOwnThread(Action call)
+		{
+			if (!InvokeRequired)
+			{
+				return false;
+			}
+
+			Invoke(call);
+			return true;
 		}
 
 		private void Raise<T>(EventHandler<T> handler, T e) where T : EventArgs
