@@ -1,13 +1,16 @@
 // The start: a short host that does the host application's part and no more. It composes the
 // plug-in with the host stand-ins, starts the plug-in's entry points and shows a main window with the
-// sidebar, the help menu, the taskbar of the current view and the view itself.
+// sidebar, the help menu, the view bar (back, search), the taskbar of the current view, the view
+// itself and the item info pane.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Configuration;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -18,6 +21,7 @@ using Ellemex.MediaLibrary;
 using Elnolin.Sdk;
 using Elnolin.Sdk.Composition;
 using Elnolin.Sdk.Features.LastView;
+using Elnolin.Sdk.Interfaces;
 using Elnolin.Sdk.ViewModels;
 
 namespace Photobook.Example
@@ -28,6 +32,7 @@ namespace Photobook.Example
 		private static MainViewModel mainView;
 		private static readonly ContentControl ViewHost = new ContentControl();
 		private static readonly ToolBar Taskbar = new ToolBar();
+		private static readonly StackPanel ItemInfoPane = new StackPanel { Width = 240, Margin = new Thickness(8) };
 
 		[STAThread]
 		public static void Main()
@@ -107,14 +112,24 @@ namespace Photobook.Example
 				sidebar.Items.Add(CreateSidebarEntry(item));
 			}
 
+			var back = new Button { Content = "Back" };
+			back.Click += (sender, e) => mainView.CurrentViewModel.GoBack();
+			var search = new TextBox { Width = 200 };
+			search.TextChanged += (sender, e) => mainView.CurrentViewModel.Search(search.Text);
+
 			var layout = new DockPanel();
 			var menu = new Menu { Items = { help } };
+			var viewBar = new ToolBar { Items = { back, new Label { Content = "Search" }, search } };
 			DockPanel.SetDock(menu, Dock.Top);
+			DockPanel.SetDock(viewBar, Dock.Top);
 			DockPanel.SetDock(Taskbar, Dock.Bottom);
 			DockPanel.SetDock(sidebar, Dock.Left);
+			DockPanel.SetDock(ItemInfoPane, Dock.Right);
 			layout.Children.Add(menu);
+			layout.Children.Add(viewBar);
 			layout.Children.Add(Taskbar);
 			layout.Children.Add(sidebar);
+			layout.Children.Add(ItemInfoPane);
 			layout.Children.Add(ViewHost);
 			return layout;
 		}
@@ -173,7 +188,7 @@ namespace Photobook.Example
 			ViewHost.Content = view;
 
 			Taskbar.Items.Clear();
-			foreach (var taskbarItem in container.GetExports<ITaskbarItem, MetadataView>()
+			foreach (var taskbarItem in CompositionHelper.Default.GetExportsOnce<ITaskbarItem, MetadataView>()
 				.Where(export => export.Metadata.ViewModes.Contains(mainView.ViewMode))
 				.Select(export => export.Value)
 				.OfType<TaskbarItem>()
@@ -184,6 +199,8 @@ namespace Photobook.Example
 				button.DataContext = shownViewModel;
 				Taskbar.Items.Add(button);
 			}
+
+			ShowItemInfo(shownViewModel);
 		}
 
 		private static void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -192,10 +209,43 @@ namespace Photobook.Example
 			{
 				ShowCurrentView();
 			}
+			else if ((e.PropertyName == "SelectedItems" || e.PropertyName == "IsItemInfoEnabled") && sender == mainView.CurrentViewModel)
+			{
+				ShowItemInfo(mainView.CurrentViewModel);
+			}
 		}
 
 		/// <summary>
-		/// The host's own views: the image library lets the user select photos.
+		/// Shows, for a view that has item info, the lines of every inspector that has something to
+		/// show for its selected items.
+		/// </summary>
+		private static void ShowItemInfo(MainViewModelBase viewModel)
+		{
+			ItemInfoPane.Children.Clear();
+			var infoSupport = viewModel as IItemInfoSupportingViewModel;
+			if (infoSupport == null || !infoSupport.IsItemInfoEnabled)
+			{
+				return;
+			}
+
+			var selectedItems = (viewModel as ISelectionProvider).GetSelectedItems();
+			foreach (var inspector in CompositionHelper.Default.GetExportsOnce<ItemInfoInspector, IDictionary<string, object>>().Select(export => export.Value))
+			{
+				if (inspector.Inspect(selectedItems))
+				{
+					foreach (var line in inspector.ItemsInfo.OfType<ItemInfo>())
+					{
+						ItemInfoPane.Children.Add(new TextBlock { Text = String.Format(CultureInfo.CurrentCulture, "{0} {1}", line.Name, line.Value) });
+					}
+
+					ItemInfoPane.Children.Add(new Separator());
+				}
+			}
+		}
+
+		/// <summary>
+		/// The host's own views: the image library lets the user select photos, and offers the
+		/// plug-ins' "Create new" and "Add to" menus for them.
 		/// </summary>
 		private static FrameworkElement CreateHostView(MainViewModelBase viewModel)
 		{
@@ -208,7 +258,16 @@ namespace Photobook.Example
 			var list = new ListBox { SelectionMode = SelectionMode.Extended, DisplayMemberPath = "Uri.LocalPath" };
 			list.SetBinding(ItemsControl.ItemsSourceProperty, "Items");
 			list.SelectionChanged += (sender, e) => library.SetSelectedItems(list.SelectedItems.Cast<object>().ToList());
-			return list;
+			var menus = new ToolBar
+			{
+				Items =
+				{
+					new MenuButtonFactory("MenuButtonImageVideo.CreateNew") { Caption = "Create new" }.Create(),
+					new MenuButtonFactory("MenuButtonImageVideo.AddToButton.Image") { Caption = "Add to" }.Create()
+				}
+			};
+			DockPanel.SetDock(menus, Dock.Top);
+			return new DockPanel { Children = { menus, list } };
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the host application's composition of its UI (Elnolin.Sdk.Composition): taskbar items,
-// the factories that make their buttons, balloon tips and menu entries, and the containers of menu
-// items that a plug-in exports for a menu.
+// the factories that make their buttons, balloon tips and menu entries, the containers of menu
+// items that a plug-in exports for a menu, and the host's own entries of the projects' menu.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -12,6 +12,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using Ellemex.Library.Controls;
+using Elnolin.Sdk.Attributes;
 
 namespace Elnolin.Sdk.Composition
 {
@@ -306,7 +307,7 @@ namespace Elnolin.Sdk.Composition
 		public static ContextMenu CreateMenu(string menuId)
 		{
 			var menu = new ContextMenu();
-			var containers = CompositionHelper.Default.Container.GetExports<CompositionItemsContainer, IMenuContainerMetadata>()
+			var containers = CompositionHelper.Default.GetExportsOnce<CompositionItemsContainer, IMenuContainerMetadata>()
 				.Where(export => export.Metadata.MenuId.Contains(menuId));
 			foreach (var container in containers.Select(export => export.Value))
 			{
@@ -324,6 +325,26 @@ namespace Elnolin.Sdk.Composition
 			}
 
 			return menu;
+		}
+	}
+
+	/// <summary>
+	/// The host's entries of the projects' "More" menu: rename and delete, with the commands of the
+	/// view shown.
+	/// </summary>
+	[PartCreationPolicy(CreationPolicy.NonShared)]
+	[ExportMenuContainer("MenuButtonProjects.More")]
+	public class ProjectsMoreMenuItems : CompositionItemsContainer
+	{
+		public ProjectsMoreMenuItems()
+		{
+			var rename = new MenuItem { Header = Elnolin.Sdk.Resources.StringLoader.LoadString("IDS_RENAME") };
+			rename.SetBinding(MenuItem.CommandProperty, "RenameCommand");
+			var delete = new MenuItem();
+			delete.SetBinding(HeaderedItemsControl.HeaderProperty, "DeleteMenuItemText");
+			delete.SetBinding(MenuItem.CommandProperty, "DeleteCommand");
+			Items.Add(rename);
+			Items.Add(delete);
 		}
 	}
 }

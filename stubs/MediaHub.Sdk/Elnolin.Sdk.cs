@@ -1,8 +1,12 @@
 // Stand-in for the host application's SDK root (Elnolin.Sdk): the composition container the host
 // composes, entry points, updates and the store account (signed out).
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
+using System.ComponentModel.Composition.ReflectionModel;
+using System.Linq;
 
 namespace Elnolin.Sdk
 {
@@ -26,6 +30,21 @@ namespace Elnolin.Sdk
 		public void SatisfyImports(object attributedPart)
 		{
 			Container.SatisfyImportsOnce(attributedPart);
+		}
+
+		/// <summary>
+		/// The exports of a contract, one for each exported member. An export attribute used several
+		/// times on one member gives one export per use, each with the metadata of all of them.
+		/// </summary>
+		public IEnumerable<Lazy<T, TMetadata>> GetExportsOnce<T, TMetadata>()
+		{
+			var import = new ContractBasedImportDefinition(AttributedModelServices.GetContractName(typeof(T)), AttributedModelServices.GetTypeIdentity(typeof(T)),
+				null, ImportCardinality.ZeroOrMore, false, false, CreationPolicy.Any);
+			return Container.GetExports(import)
+				.GroupBy(export => ReflectionModelServices.GetExportingMember(export.Definition).GetAccessors()[0])
+				.Select(group => group.First())
+				.Select(export => new Lazy<T, TMetadata>(() => (T)export.Value, AttributedModelServices.GetMetadataView<TMetadata>(export.Metadata)))
+				.ToList();
 		}
 	}
 
