@@ -62,10 +62,8 @@ namespace Photobook.Example
 				entryPoint.Start();
 			}
 
-			if (!LastViewStore.Restore())
-			{
-				mainView.TrySelectView("Photobook.Browsing");
-			}
+			window.Closed += (sender, e) => mainView.SaveLastView();
+			LastViewStore.Restore("Photobook.Browsing");
 
 			application.Run();
 		}

@@ -23,6 +23,20 @@ namespace Elnolin.Plugins.Photobook.Views
         public ProjectBrowsingView()
         {
             this.InitializeComponent();
+            this.DataContextChanged += this.ProjectBrowsingView_DataContextChanged;
+        }
+
+        /// <summary>
+        /// Binding the filter modes makes their first change, which the view model expects and skips;
+        /// a refresh keeps the current mode.
+        /// </summary>
+        private void ProjectBrowsingView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var viewModel = e.NewValue as IProjectBrowsingViewModel;
+            if (viewModel != null)
+            {
+                viewModel.FilteringModes.Refresh();
+            }
         }
 
 		/// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the host application's media library (Ellemex.Framework.MediaLibrary): the library's
 // entities (files, folders, drives, slideshows and their files, properties) kept in memory, with the
-// queries and saves the plug-in calls, run on the library's own thread.
+// queries and saves the plug-in calls, run on the library's own thread. A save writes the tables to
+// library.xml in the library folder, which the library reads when it is first used.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,6 +14,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Windows.Threading;
+using System.Xml.Linq;
 using Ellemex.Framework.MediaLibrary.Helper;
 using Ellemex.Framework.SmmBasics;
 using Ellemex.Framework.SmmContracts.MediaLibrary;
@@ -160,14 +162,15 @@ namespace Ellemex.Framework.MediaLibrary
 		}
 
 		/// <summary>
-		/// Appends the file after the slideshow's last one.
+		/// Appends the file after the slideshow's last one, marked as added from outside the editor.
 		/// </summary>
 		public void AddFile(File file)
 		{
 			if (file == null) throw new ArgumentNullException("file");
 			var entities = (Entities)Context;
 			int position = entities.slideshowFiles.Count(item => item.FKSlideshow == PKSlideshow) + 1;
-			SlideshowFile.CreateNewSlideshowFile(entities, this, file.PKFile, position);
+			// 1 << 30: added from outside the editor, the usage a photo product reads as PhotoUsages.TaskButton.
+			SlideshowFile.CreateNewSlideshowFile(entities, this, file.PKFile, position | 1 << 30);
 		}
 	}
 
@@ -241,7 +244,7 @@ namespace Ellemex.Framework.MediaLibrary
 		internal readonly List<Slideshow> slideshows = new List<Slideshow>();
 		internal readonly List<SlideshowFile> slideshowFiles = new List<SlideshowFile>();
 		internal readonly List<Property> properties = new List<Property>();
-		private long lastKey;
+		internal long lastKey;
 
 		public IQueryable<Drive> Drive { get { return drives.AsQueryable(); } }
 
@@ -268,7 +271,7 @@ namespace Ellemex.Framework.MediaLibrary
 	{
 		private const string LibraryFolderSetting = "MediaLibrary.DefaultLibraryFolder";
 		private static string defaultLibraryFolder;
-		private readonly Entities entities = new Entities();
+		private Entities entities;
 
 		/// <summary>
 		/// The folder of the library's own data: the appSettings value "MediaLibrary.DefaultLibraryFolder",
@@ -294,7 +297,12 @@ namespace Ellemex.Framework.MediaLibrary
 
 		public Entities Entities
 		{
-			get { return entities; }
+			get { return entities ?? (entities = Load()); }
+		}
+
+		private static string LibraryFile
+		{
+			get { return System.IO.Path.Combine(DefaultLibraryFolder, "library.xml"); }
 		}
 
 		/// <summary>
@@ -310,17 +318,98 @@ namespace Ellemex.Framework.MediaLibrary
 		}
 
 		/// <summary>
-		/// Commits the changes; the rows live in memory, so they are committed when made.
+		/// Commits the changes: writes every table, with the keys, to the library file.
 		/// </summary>
 		public void Save()
 		{
+			var tables = Entities;
+			Directory.CreateDirectory(DefaultLibraryFolder);
+			new XElement("library",
+				new XAttribute("lastKey", tables.lastKey),
+				tables.drives.Select(item => new XElement("drive",
+					new XAttribute("key", item.PKDrive), new XAttribute("rootPath", item.RootPath))),
+				tables.folders.Select(item => new XElement("folder",
+					new XAttribute("key", item.PKFolder), new XAttribute("drive", item.FKDrive), new XAttribute("path", item.Path))),
+				tables.files.Select(item => new XElement("file",
+					new XAttribute("key", item.PKFile), new XAttribute("folder", item.FKFolder), new XAttribute("name", item.Name),
+					new XAttribute("guid", item.Guid), new XAttribute("size", item.Size),
+					new XAttribute("modificationTime", item.ModificationTime), new XAttribute("creationTime", item.CreationTime),
+					new XAttribute("width", item.Width), new XAttribute("height", item.Height), new XAttribute("mediaKind", item.MediaKind))),
+				tables.slideshows.Select(item => new XElement("slideshow",
+					new XAttribute("key", item.PKSlideshow), new XAttribute("name", item.Name), new XAttribute("kind", item.Kind),
+					new XAttribute("projectGuid", item.ProjectGuid), new XAttribute("pages", item.Pages),
+					item.CreationTime.HasValue ? new XAttribute("creationTime", item.CreationTime.Value) : null,
+					item.ModificationTime.HasValue ? new XAttribute("modificationTime", item.ModificationTime.Value) : null)),
+				tables.slideshowFiles.Select(item => new XElement("slideshowFile",
+					new XAttribute("key", item.PKSlideshowFile), new XAttribute("slideshow", item.FKSlideshow),
+					new XAttribute("file", item.FKFile), new XAttribute("position", item.Position))),
+				tables.properties.Where(item => item.Value != null).Select(item => new XElement("property",
+					new XAttribute("key", item.PKProperty), new XAttribute("scope", item.Scope), new XAttribute("name", item.Name),
+					new XAttribute("type", item.Value.GetType().AssemblyQualifiedName),
+					new XAttribute("value", Convert.ToString(item.Value, CultureInfo.InvariantCulture)))))
+				.Save(LibraryFile);
 		}
 
 		/// <summary>
-		/// Adds a file on disk to the library (with its folder and drive) and returns its row.
+		/// The tables the library file holds; empty ones when there is no file yet.
+		/// </summary>
+		private static Entities Load()
+		{
+			var tables = new Entities();
+			if (!System.IO.File.Exists(LibraryFile))
+			{
+				return tables;
+			}
+
+			var root = XElement.Load(LibraryFile);
+			tables.lastKey = (long)root.Attribute("lastKey");
+			tables.drives.AddRange(root.Elements("drive").Select(item => new Drive
+			{
+				Context = tables, PKDrive = (long)item.Attribute("key"), RootPath = (string)item.Attribute("rootPath")
+			}));
+			tables.folders.AddRange(root.Elements("folder").Select(item => new Folder
+			{
+				Context = tables, PKFolder = (long)item.Attribute("key"), FKDrive = (long)item.Attribute("drive"), Path = (string)item.Attribute("path")
+			}));
+			tables.files.AddRange(root.Elements("file").Select(item => new File
+			{
+				Context = tables, PKFile = (long)item.Attribute("key"), FKFolder = (long)item.Attribute("folder"), Name = (string)item.Attribute("name"),
+				Guid = (string)item.Attribute("guid"), Size = (long)item.Attribute("size"),
+				ModificationTime = (DateTime)item.Attribute("modificationTime"), CreationTime = (DateTime)item.Attribute("creationTime"),
+				Width = (int)item.Attribute("width"), Height = (int)item.Attribute("height"),
+				MediaKind = (MediaKind)Enum.Parse(typeof(MediaKind), (string)item.Attribute("mediaKind"))
+			}));
+			tables.slideshows.AddRange(root.Elements("slideshow").Select(item => new Slideshow
+			{
+				Context = tables, PKSlideshow = (long)item.Attribute("key"), Name = (string)item.Attribute("name"), Kind = (int)item.Attribute("kind"),
+				ProjectGuid = (Guid)item.Attribute("projectGuid"), Pages = (long)item.Attribute("pages"),
+				CreationTime = (DateTime?)item.Attribute("creationTime"), ModificationTime = (DateTime?)item.Attribute("modificationTime")
+			}));
+			tables.slideshowFiles.AddRange(root.Elements("slideshowFile").Select(item => new SlideshowFile
+			{
+				Context = tables, PKSlideshowFile = (long)item.Attribute("key"), FKSlideshow = (long)item.Attribute("slideshow"),
+				FKFile = (long)item.Attribute("file"), Position = (int)item.Attribute("position")
+			}));
+			tables.properties.AddRange(root.Elements("property").Select(item => new Property
+			{
+				Context = tables, PKProperty = (long)item.Attribute("key"), Scope = (string)item.Attribute("scope"), Name = (string)item.Attribute("name"),
+				Value = ReadValue(Type.GetType((string)item.Attribute("type"), true), (string)item.Attribute("value"))
+			}));
+			return tables;
+		}
+
+		private static object ReadValue(Type type, string text)
+		{
+			return type.IsEnum ? Enum.Parse(type, text) : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// Adds a file on disk to the library (with its folder and drive) and returns its row; a file
+		/// the library holds already keeps its row.
 		/// </summary>
 		public File Import(string path, MediaKind mediaKind, int width, int height)
 		{
+			var entities = Entities;
 			var info = new FileInfo(path);
 			string root = System.IO.Path.GetPathRoot(info.FullName);
 			var drive = entities.drives.FirstOrDefault(item => item.RootPath == root);
@@ -335,6 +424,12 @@ namespace Ellemex.Framework.MediaLibrary
 			{
 				folder = new Folder { Path = info.DirectoryName, FKDrive = drive.PKDrive };
 				entities.Add(entities.folders, folder, key => folder.PKFolder = key);
+			}
+
+			var known = entities.files.FirstOrDefault(item => item.FKFolder == folder.PKFolder && item.Name == info.Name);
+			if (known != null)
+			{
+				return known;
 			}
 
 			var file = new File

@@ -1,5 +1,6 @@
-// Stand-in for the host application's "last view" feature (Elnolin.Sdk.Features.LastView): a view
-// model saves itself as the last view; at the next start the host opens it again.
+// Stand-in for the host application's "last view" feature (Elnolin.Sdk.Features.LastView): the main
+// view saves the last view of the view it leaves and of the view shown at the end, and a view model
+// may save itself; at the next start the host opens it again, or its default view.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
@@ -77,6 +78,11 @@ namespace Elnolin.Sdk.Features.LastView
 		{
 		}
 
+		/// <summary>
+		/// Raised when the items have loaded without the one this view opens.
+		/// </summary>
+		public event EventHandler ItemMissing;
+
 		protected abstract Func<bool> LoadedFunc { get; }
 
 		protected abstract void AttachLoadedEventHandler(EventHandler handler);
@@ -93,10 +99,14 @@ namespace Elnolin.Sdk.Features.LastView
 			EventHandler handler = null;
 			handler = (sender, e) =>
 			{
+				DetachLoadedEventHandler(handler);
 				if (LoadedFunc())
 				{
-					DetachLoadedEventHandler(handler);
 					SelectLoadedView(configuration);
+				}
+				else if (ItemMissing != null)
+				{
+					ItemMissing(this, EventArgs.Empty);
 				}
 			};
 			AttachLoadedEventHandler(handler);
@@ -136,9 +146,19 @@ namespace Elnolin.Sdk.Features.LastView
 		}
 
 		/// <summary>
-		/// Opens the saved last view; false when there is none or it can't be opened.
+		/// Opens the saved last view, else the default view mode: when there is none, it can't be
+		/// opened, or its item turns out to be gone.
 		/// </summary>
-		public static bool Restore()
+		public static void Restore(string defaultViewMode)
+		{
+			var mainView = CompositionHelper.Default.Container.GetExportedValue<IMainViewModel>();
+			if (!TryRestore(() => mainView.TrySelectView(defaultViewMode)))
+			{
+				mainView.TrySelectView(defaultViewMode);
+			}
+		}
+
+		private static bool TryRestore(Action selectDefaultView)
 		{
 			if (!File.Exists(FilePath))
 			{
@@ -151,6 +171,12 @@ namespace Elnolin.Sdk.Features.LastView
 			if (lastView == null)
 			{
 				return false;
+			}
+
+			var deferred = lastView as DeferredSimpleLastView;
+			if (deferred != null)
+			{
+				deferred.ItemMissing += (sender, e) => selectDefaultView();
 			}
 
 			var configuration = document.Elements("Entry").ToDictionary(

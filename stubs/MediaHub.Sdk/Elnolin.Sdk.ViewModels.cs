@@ -525,6 +525,18 @@ namespace Elnolin.Sdk.ViewModels
 		}
 
 		/// <summary>
+		/// Saves the last view of the view shown, when it has one; the main window calls it when it closes.
+		/// </summary>
+		public void SaveLastView()
+		{
+			var support = CurrentViewModel as ILastViewSupport;
+			if (support != null)
+			{
+				LastViewStore.Save(support.LastView);
+			}
+		}
+
+		/// <summary>
 		/// The view model exported for the view mode, or null.
 		/// </summary>
 		public static MainViewModelBase FindViewModel(string viewMode)
@@ -558,6 +570,7 @@ namespace Elnolin.Sdk.ViewModels
 
 				if (current != target)
 				{
+					SaveLastView();
 					current.Deactivate();
 				}
 
