@@ -42,8 +42,8 @@ namespace Elnolin.Plugins.Photobook
         }
 
         /// <summary>
-        /// Raised once, when the upload succeeded, was canceled or stopped; it may come from a worker
-        /// thread.
+        /// Raised once, when the upload succeeded, was canceled or stopped. A cancel raises it on the
+        /// canceling thread; the other ends may come from a worker thread.
         /// </summary>
         public event EventHandler<UploadCompletedEventArgs> UploadCompleted;
 
@@ -89,7 +89,7 @@ namespace Elnolin.Plugins.Photobook
 
         /// <summary>
         /// Stops the upload for good: the running request is aborted, the order is deleted on the
-        /// service and the cached files are removed.
+        /// service, the cached files are removed and the upload completes as canceled.
         /// </summary>
         public void CancelUpload()
         {
@@ -101,10 +101,7 @@ namespace Elnolin.Plugins.Photobook
                 layout.RemoveOrderUploadCacheFolder();
             }
 
-            if (Status != OrderUploadTaskStatus.InProgress)
-            {
-                Complete(OrderUploadTaskStatus.Canceled);
-            }
+            Complete(OrderUploadTaskStatus.Canceled);
         }
 
         /// <summary>
@@ -122,7 +119,8 @@ namespace Elnolin.Plugins.Photobook
 
         /// <summary>
         /// Uploads every asset not yet uploaded, then asks the service which assets it still misses
-        /// and uploads those once more. Runs on the upload queue's thread.
+        /// and uploads those once more. Runs on the upload queue's thread; a canceled upload stops
+        /// without completing, as the cancel completes it.
         /// </summary>
         internal void Upload()
         {
@@ -161,9 +159,10 @@ namespace Elnolin.Plugins.Photobook
 
             if (isCanceled)
             {
-                result = OrderUploadTaskStatus.Canceled;
+                return;
             }
-            else if (isAborted)
+
+            if (isAborted)
             {
                 result = OrderUploadTaskStatus.Aborted;
             }

@@ -3,6 +3,8 @@ using System.ComponentModel.Composition;
 using System.Threading;
 using Elnolin.Plugins.Photobook.Models;
 using Elnolin.Plugins.Photobook.PhotoService;
+using Elnolin.Plugins.Photobook.ViewModels;
+using Elnolin.Sdk;
 
 namespace Elnolin.Plugins.Photobook
 {
@@ -65,13 +67,16 @@ namespace Elnolin.Plugins.Photobook
 
         /// <summary>
         /// Queues the finalized orders whose upload did not finish before; the others' cached files
-        /// are removed.
+        /// are removed. The shop reports their end, as it does for its own orders.
         /// </summary>
         internal void ResumeNotFinishedOrderUploads()
         {
+            var shop = CompositionHelper.Default.Container.GetExportedValue<PhotobookShopViewModel>();
             foreach (var layout in OrderUploadLayout.GetNotFinishedOrderUploads())
             {
-                EnqueueOrder(new OrderUploadTask(layout));
+                var task = new OrderUploadTask(layout);
+                task.UploadCompleted += shop.OrderUploadCompleted;
+                EnqueueOrder(task);
             }
         }
 

@@ -740,7 +740,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 			}
 		}
 
-		private void OrderUploadCompleted(object sender, UploadCompletedEventArgs e)
+		internal void OrderUploadCompleted(object sender, UploadCompletedEventArgs e)
 		{
 			var completedTask = e.CompletedTask;
 

@@ -1,5 +1,5 @@
 // Stand-in for the photo vendor's services, which can't be had here: a small HTTP server on
-// 127.0.0.1 that keeps orders, uploaded assets and failure reports in memory. It serves the paths
+// localhost that keeps orders, uploaded assets and failure reports in memory. It serves the paths
 // the plug-in and the designer module call: the photo service (orders, uploads, missing assets,
 // default project, countries, error reports), the e-commerce bridge (the checkout gateway, the module
 // files and their minimum versions, the inventory versions) and the localized country list.
@@ -59,7 +59,7 @@ namespace PhotoService.Replacement
 
 		public PhotoServiceReplacement(int port)
 		{
-			BaseAddress = String.Format(CultureInfo.InvariantCulture, "http://127.0.0.1:{0}", port);
+			BaseAddress = String.Format(CultureInfo.InvariantCulture, "http://localhost:{0}", port);
 			listener.Prefixes.Add(BaseAddress + "/");
 			SupportedCountries = new[] { "DE", "GB", "US", "FR", "IT", "ES", "NL", "AT", "CH" };
 			ClientAppId = "MediaHub";
@@ -93,11 +93,20 @@ namespace PhotoService.Replacement
 			get { return errorReports; }
 		}
 
+		/// <summary>
+		/// Serves on the port of the first argument (8765 without one); a second argument is the lowest
+		/// client version that minversions.xml answers.
+		/// </summary>
 		public static void Main(string[] args)
 		{
 			int port = args.Length > 0 ? Int32.Parse(args[0], CultureInfo.InvariantCulture) : 8765;
 			using (var service = new PhotoServiceReplacement(port))
 			{
+				if (args.Length > 1)
+				{
+					service.ClientMinVersion = args[1];
+				}
+
 				service.Start();
 				Console.WriteLine("Photo service replacement at {0}; press Enter to stop.", service.BaseAddress);
 				Console.ReadLine();

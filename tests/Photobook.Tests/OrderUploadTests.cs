@@ -7,6 +7,8 @@ using System.Windows.Threading;
 using Elnolin.Plugins.Photobook.Helper;
 using Elnolin.Plugins.Photobook.Models;
 using Elnolin.Plugins.Photobook.PhotoService;
+using Elnolin.Sdk;
+using Elnolin.Sdk.ViewModels;
 using PhotoService.Replacement;
 using Xunit;
 
@@ -109,18 +111,35 @@ namespace Elnolin.Plugins.Photobook.Tests
 		}
 
 		[Fact]
-		public void CancelDeletesTheOrderOnTheServiceAndTheCache()
+		public void CancelWhileUploadingCompletesOnTheCancelingThreadAndDeletesTheOrderAndTheCache()
 		{
 			VendorOrder vendorOrder;
-			var layout = PrepareOrder(1, out vendorOrder);
+			var layout = PrepareOrder(2, out vendorOrder);
 			var task = NewUploadTask(layout);
-			OrderUploadTask completedTask = null;
-			task.UploadCompleted += (sender, e) => completedTask = e.CompletedTask;
+			var completedOn = new List<int>();
+			task.UploadCompleted += (sender, e) => completedOn.Add(Thread.CurrentThread.ManagedThreadId);
+			using (var uploading = new ManualResetEventSlim())
+			using (var canceled = new ManualResetEventSlim())
+			{
+				task.UploadProgress.PropertyChanged += (sender, e) =>
+				{
+					uploading.Set();
+					canceled.Wait(TimeSpan.FromSeconds(30));
+				};
+				TestEnvironment.UploadQueue.EnqueueOrder(task);
+				Assert.True(uploading.Wait(TimeSpan.FromSeconds(30)));
 
-			task.CancelUpload();
+				task.CancelUpload();
+				canceled.Set();
+			}
 
+			for (int wait = 0; wait < 300 && TestEnvironment.UploadQueue.ActiveTask == task; wait++)
+			{
+				Thread.Sleep(100);
+			}
+
+			Assert.Equal(new[] { Thread.CurrentThread.ManagedThreadId }, completedOn);
 			Assert.Equal(OrderUploadTaskStatus.Canceled, task.Status);
-			Assert.Same(task, completedTask);
 			Assert.False(TestEnvironment.Service.Orders.ContainsKey(vendorOrder.Id));
 			Assert.False(layout.OrderUploadCacheFolder.Exists);
 		}
@@ -133,6 +152,9 @@ namespace Elnolin.Plugins.Photobook.Tests
 			var finalized = PrepareOrder(1, out finalizedOrder);
 			var open = PrepareOrder(1, out openOrder);
 			NewUploadTask(finalized).OrderFinalized = true;
+			// The shop is the view shown, so the resumed order's end needs no notice, which Mono's
+			// dispatcher could not post.
+			Assert.True(CompositionHelper.Default.Container.GetExportedValue<IMainViewModel>().TrySelectView("Photobook.Shop"));
 
 			AsOnTheUIThread(TestEnvironment.UploadQueue.ResumeNotFinishedOrderUploads);
 
