@@ -60,7 +60,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         #endregion
 
         #region Properties
-        public new PhotobookViewModel CurrentProject { get { return (PhotobookViewModel)ItemContext; } }
+        public PhotobookViewModel CurrentProject { get { return (PhotobookViewModel)ItemContext; } }
 
         public virtual bool IsReadOnlyView { get { return true; } }
 

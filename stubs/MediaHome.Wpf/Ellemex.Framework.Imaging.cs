@@ -108,7 +108,6 @@ namespace Ellemex.Framework.MediaLibrary.Core
 	public enum ThumbnailExtraction
 	{
 		KeepExisting,
-		Renew,
 	}
 
 	/// <summary>

@@ -90,7 +90,6 @@ namespace Ellemex.Framework.SmmContracts.MediaLibrary
 		Unknown,
 		Image,
 		Video,
-		Music,
 	}
 
 	/// <summary>

@@ -18,17 +18,6 @@ namespace Ellemex.Library.Controls
 		public static readonly DependencyProperty IsBalloonVisibleProperty = DependencyProperty.Register(
 			"IsBalloonVisible", typeof(bool), typeof(BalloonTip),
 			new PropertyMetadata(false, (d, e) => ((BalloonTip)d).Visibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Collapsed));
-
-		public BalloonTip()
-		{
-			Visibility = Visibility.Collapsed;
-		}
-
-		public bool IsBalloonVisible
-		{
-			get { return (bool)GetValue(IsBalloonVisibleProperty); }
-			set { SetValue(IsBalloonVisibleProperty, value); }
-		}
 	}
 }
 

@@ -123,13 +123,6 @@ namespace Elnolin.DeviceOperations
 {
 	public class ImportTaskEventArgs : EventArgs
 	{
-		public ImportTaskEventArgs(IEnumerable importedFiles, IEnumerable canceledDuplicatedFiles, bool isTaskFinished)
-		{
-			ImportedFiles = importedFiles;
-			CanceledDuplicatedFiles = canceledDuplicatedFiles;
-			IsTaskFinished = isTaskFinished;
-		}
-
 		public IEnumerable ImportedFiles { get; private set; }
 
 		public IEnumerable CanceledDuplicatedFiles { get; private set; }

@@ -20,11 +20,6 @@ namespace Elnolin.Sdk.Async
 	{
 		private readonly ObservableCollection<IProgressInfo> items = new ObservableCollection<IProgressInfo>();
 
-		public ObservableCollection<IProgressInfo> Items
-		{
-			get { return items; }
-		}
-
 		public void Add(IProgressInfo info)
 		{
 			items.Add(info);

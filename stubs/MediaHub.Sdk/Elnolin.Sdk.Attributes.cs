@@ -119,13 +119,7 @@ namespace Elnolin.Sdk.Attributes
 		public ExportHelpMenuItemAttribute(int group, int order)
 			: base(typeof(ContextMenuItemFactory))
 		{
-			Group = group;
-			Order = order;
 		}
-
-		public int Group { get; private set; }
-
-		public int Order { get; private set; }
 	}
 
 	/// <summary>
@@ -138,13 +132,7 @@ namespace Elnolin.Sdk.Attributes
 		public ExportItemInfoInspectorExtensionAttribute(string section, MediaKindExtension mediaKind)
 			: base(typeof(ItemInfoInspector))
 		{
-			Section = section;
-			MediaKind = mediaKind;
 		}
-
-		public string Section { get; private set; }
-
-		public MediaKindExtension MediaKind { get; private set; }
 	}
 
 	/// <summary>
@@ -157,10 +145,7 @@ namespace Elnolin.Sdk.Attributes
 		public ExportCommandCreatorAttribute(string commandName)
 			: base(commandName, typeof(Func<ISelectionProvider, System.Windows.Input.ICommand>))
 		{
-			CommandName = commandName;
 		}
-
-		public string CommandName { get; private set; }
 	}
 
 	/// <summary>

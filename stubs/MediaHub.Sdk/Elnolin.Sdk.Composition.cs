@@ -197,29 +197,6 @@ namespace Elnolin.Sdk.Composition
 		public double TextWidth { get; set; }
 
 		public IDictionary<DependencyProperty, BindingBase> Bindings { get; set; }
-
-		public BalloonTip Create()
-		{
-			var balloonTip = new BalloonTip
-			{
-				Content = new TextBlock { Text = Text, TextWrapping = TextWrapping, Width = TextWidth }
-			};
-			if (Style != null)
-			{
-				balloonTip.Style = Style;
-			}
-
-			AutomationProperties.SetAutomationId(balloonTip, AutomationId ?? String.Empty);
-			if (Bindings != null)
-			{
-				foreach (var binding in Bindings)
-				{
-					balloonTip.SetBinding(binding.Key, binding.Value);
-				}
-			}
-
-			return balloonTip;
-		}
 	}
 
 	/// <summary>

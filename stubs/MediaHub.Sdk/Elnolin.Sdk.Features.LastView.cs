@@ -19,8 +19,6 @@ namespace Elnolin.Sdk.Features.LastView
 	{
 		string Name { get; }
 
-		IEnumerable<string> NeededPlugins { get; }
-
 		IDictionary<string, object> Configuration { get; }
 
 		bool TrySelectView(IDictionary<string, object> configuration);

@@ -1,6 +1,7 @@
 // Stand-in for view models of the host application that the plug-in works with: the image library
 // (whose selected photos new projects start from), the image editor, and the store, which stays
-// unpaid: it reports a purchase or a country mismatch only when a test's own call asks it to.
+// unpaid: it reports a purchase only when a test's own call asks it to (no test does now), and
+// never a country mismatch.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -176,7 +177,11 @@ namespace Elnolin.Sdk.ViewModels
 	{
 		public event EventHandler<PhotobookPurchasedEventArgs> PhotobookPurchased;
 
-		public event EventHandler PhotobookCountryMismatch;
+		public event EventHandler PhotobookCountryMismatch
+		{
+			add { }
+			remove { }
+		}
 
 		public override string Title
 		{
@@ -211,7 +216,7 @@ namespace Elnolin.Sdk.ViewModels
 		}
 
 		/// <summary>
-		/// Reports a purchase of the orders; called by tests only.
+		/// Reports a purchase of the orders; for a test's own call only.
 		/// </summary>
 		public void ReportPurchase(params string[] referenceIds)
 		{
@@ -219,18 +224,6 @@ namespace Elnolin.Sdk.ViewModels
 			if (handler != null)
 			{
 				handler(this, new PhotobookPurchasedEventArgs(referenceIds));
-			}
-		}
-
-		/// <summary>
-		/// Reports that the account's country is not the order's; called by tests only.
-		/// </summary>
-		public void ReportCountryMismatch()
-		{
-			var handler = PhotobookCountryMismatch;
-			if (handler != null)
-			{
-				handler(this, EventArgs.Empty);
 			}
 		}
 	}

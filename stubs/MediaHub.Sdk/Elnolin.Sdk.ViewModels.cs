@@ -45,7 +45,6 @@ namespace Elnolin.Sdk.ViewModels
 	public enum MediaItemDisplayMode
 	{
 		Thumbnail,
-		Details,
 	}
 
 	public enum OverwriteDropEffect
@@ -176,11 +175,6 @@ namespace Elnolin.Sdk.ViewModels
 					ReportPropertyChanged("ItemContext");
 				}
 			}
-		}
-
-		public object CurrentProject
-		{
-			get { return ItemContext; }
 		}
 
 		public MainViewStatus PreviousView { get; set; }
@@ -490,14 +484,6 @@ namespace Elnolin.Sdk.ViewModels
 		public ICommand UploadCommand
 		{
 			get { return new HostCommand(parameter => TrySelectView("MainViewMode.Upload")); }
-		}
-
-		/// <summary>
-		/// The view modes that don't accept dropped items.
-		/// </summary>
-		public IEnumerable<string> NonDropTargetViewModes
-		{
-			get { return nonDropTargetViewModes; }
 		}
 
 		public bool TrySelectView(string viewMode)

@@ -69,11 +69,6 @@ namespace Elnolin.Sdk
 	/// </summary>
 	public class AccountData
 	{
-		public AccountData(string country)
-		{
-			Country = country;
-		}
-
 		public string Country { get; private set; }
 	}
 
