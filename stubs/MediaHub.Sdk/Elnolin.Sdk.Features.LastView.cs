@@ -150,9 +150,10 @@ namespace Elnolin.Sdk.Features.LastView
 		public static void Restore(string defaultViewMode)
 		{
 			var mainView = CompositionHelper.Default.Container.GetExportedValue<IMainViewModel>();
-			if (!TryRestore(() => mainView.TrySelectView(defaultViewMode)))
+			Action selectDefaultView = () => mainView.TrySelectView(defaultViewMode);
+			if (!TryRestore(selectDefaultView))
 			{
-				mainView.TrySelectView(defaultViewMode);
+				selectDefaultView();
 			}
 		}
 

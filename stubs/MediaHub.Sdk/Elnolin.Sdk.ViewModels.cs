@@ -301,7 +301,7 @@ namespace Elnolin.Sdk.ViewModels
 		/// <summary>
 		/// Stores this view as the one to open when the application starts again.
 		/// </summary>
-		protected void SaveAsLastView()
+		protected internal void SaveAsLastView()
 		{
 			var support = this as ILastViewSupport;
 			if (support != null)
@@ -515,10 +515,9 @@ namespace Elnolin.Sdk.ViewModels
 		/// </summary>
 		public void SaveLastView()
 		{
-			var support = CurrentViewModel as ILastViewSupport;
-			if (support != null)
+			if (CurrentViewModel != null)
 			{
-				LastViewStore.Save(support.LastView);
+				CurrentViewModel.SaveAsLastView();
 			}
 		}
 
