@@ -1,6 +1,6 @@
 // The start: a short host that does the host application's part and no more. It composes the
 // plug-in with the host stand-ins, starts the plug-in's entry points and shows a main window with the
-// sidebar, the help menu, the view bar (back, search), the taskbar of the current view, the view
+// sidebar, the help menu, the view bar (back, search, zoom), the taskbar of the current view, the view
 // itself and the item info pane.
 using System;
 using System.Collections;
@@ -32,6 +32,7 @@ namespace Photobook.Example
 		private static MainViewModel mainView;
 		private static readonly ContentControl ViewHost = new ContentControl();
 		private static readonly ToolBar Taskbar = new ToolBar();
+		private static readonly ToolBar ViewBar = new ToolBar { IsEnabled = false };
 		private static readonly StackPanel ItemInfoPane = new StackPanel { Width = 240, Margin = new Thickness(8) };
 
 		[STAThread]
@@ -111,20 +112,27 @@ namespace Photobook.Example
 			}
 
 			var back = new Button { Content = "Back" };
+			back.SetBinding(UIElement.IsEnabledProperty, "IsBackNavigationSupported");
 			back.Click += (sender, e) => mainView.CurrentViewModel.GoBack();
 			var search = new TextBox { Width = 200 };
 			search.TextChanged += (sender, e) => mainView.CurrentViewModel.Search(search.Text);
+			var zoom = new Slider { Width = 120, Minimum = 50, Maximum = 400 };
+			zoom.SetBinding(RangeBase.ValueProperty, "ThumbnailSize");
+			ViewBar.Items.Add(back);
+			ViewBar.Items.Add(new Label { Content = "Search" });
+			ViewBar.Items.Add(search);
+			ViewBar.Items.Add(new Label { Content = "Zoom" });
+			ViewBar.Items.Add(zoom);
 
 			var layout = new DockPanel();
 			var menu = new Menu { Items = { help } };
-			var viewBar = new ToolBar { Items = { back, new Label { Content = "Search" }, search } };
 			DockPanel.SetDock(menu, Dock.Top);
-			DockPanel.SetDock(viewBar, Dock.Top);
+			DockPanel.SetDock(ViewBar, Dock.Top);
 			DockPanel.SetDock(Taskbar, Dock.Bottom);
 			DockPanel.SetDock(sidebar, Dock.Left);
 			DockPanel.SetDock(ItemInfoPane, Dock.Right);
 			layout.Children.Add(menu);
-			layout.Children.Add(viewBar);
+			layout.Children.Add(ViewBar);
 			layout.Children.Add(Taskbar);
 			layout.Children.Add(sidebar);
 			layout.Children.Add(ItemInfoPane);
@@ -184,6 +192,8 @@ namespace Photobook.Example
 
 			view.DataContext = shownViewModel;
 			ViewHost.Content = view;
+			ViewBar.DataContext = viewModel;
+			ViewBar.IsEnabled = true;
 
 			Taskbar.Items.Clear();
 			foreach (var taskbarItem in CompositionHelper.Default.GetExportsOnce<ITaskbarItem, MetadataView>()
@@ -194,7 +204,7 @@ namespace Photobook.Example
 				.OrderBy(item => item.Prio1.Priority))
 			{
 				var button = taskbarItem.Prio1.Factory.Create();
-				button.DataContext = shownViewModel;
+				button.DataContext = viewModel;
 				Taskbar.Items.Add(button);
 			}
 

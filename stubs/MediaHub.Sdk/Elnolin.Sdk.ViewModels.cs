@@ -180,7 +180,8 @@ namespace Elnolin.Sdk.ViewModels
 		public MainViewStatus PreviousView { get; set; }
 
 		/// <summary>
-		/// The view mode shown inside this view; its view model is <see cref="ContentViewModel"/>.
+		/// The view mode shown inside this view; its view model is <see cref="ContentViewModel"/>,
+		/// which is this view model while no view mode is shown inside it.
 		/// </summary>
 		public string ContentViewMode
 		{
@@ -198,7 +199,7 @@ namespace Elnolin.Sdk.ViewModels
 
 		public MainViewModelBase ContentViewModel
 		{
-			get { return ContentViewMode == null ? null : MainViewModel.FindViewModel(ContentViewMode); }
+			get { return ContentViewMode == null ? this : MainViewModel.FindViewModel(ContentViewMode); }
 		}
 
 		public string SearchQuery { get; private set; }
@@ -443,9 +444,12 @@ namespace Elnolin.Sdk.ViewModels
 
 		public MainViewModelBase CurrentViewModel { get; private set; }
 
+		/// <summary>
+		/// The view model shown inside the current view: its content view model, else the current view model.
+		/// </summary>
 		public MainViewModelBase CurrentContentViewModel
 		{
-			get { return CurrentViewModel; }
+			get { return CurrentViewModel == null ? null : CurrentViewModel.ContentViewModel ?? CurrentViewModel; }
 		}
 
 		public ICommand CreateSlideshowCommand
@@ -496,12 +500,27 @@ namespace Elnolin.Sdk.ViewModels
 			return SelectView(viewMode, true, itemContext, true);
 		}
 
+		/// <summary>
+		/// Returns to the current view model's previous view; a previous view the main view remembered
+		/// leaves its history.
+		/// </summary>
 		public void GoBack()
 		{
-			if (history.Count > 0)
+			var status = CurrentViewModel == null ? null : CurrentViewModel.PreviousView;
+			if (status == null)
 			{
-				var status = history.Pop();
-				SelectView(status.ViewMode, true, status.ItemContext, false);
+				return;
+			}
+
+			bool remembered = history.Count > 0 && history.Peek() == status;
+			if (remembered)
+			{
+				history.Pop();
+			}
+
+			if (!SelectView(status.ViewMode, true, status.ItemContext, false) && remembered)
+			{
+				history.Push(status);
 			}
 		}
 
