@@ -43,7 +43,7 @@ namespace Elnolin.Plugins.Photobook
 
         /// <summary>
         /// Raised once, when the upload succeeded, was canceled or stopped. A cancel raises it on the
-        /// canceling thread; the other ends may come from a worker thread.
+        /// canceling thread, after CancelUpload returned; the other ends may come from a worker thread.
         /// </summary>
         public event EventHandler<UploadCompletedEventArgs> UploadCompleted;
 
@@ -89,7 +89,8 @@ namespace Elnolin.Plugins.Photobook
 
         /// <summary>
         /// Stops the upload for good: the running request is aborted, the order is deleted on the
-        /// service, the cached files are removed and the upload completes as canceled.
+        /// service, the cached files are removed and the upload completes as canceled, posted to the
+        /// canceling thread's dispatcher.
         /// </summary>
         public void CancelUpload()
         {
@@ -101,7 +102,7 @@ namespace Elnolin.Plugins.Photobook
                 layout.RemoveOrderUploadCacheFolder();
             }
 
-            Complete(OrderUploadTaskStatus.Canceled);
+            Dispatcher.CurrentDispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Complete(OrderUploadTaskStatus.Canceled)));
         }
 
         /// <summary>

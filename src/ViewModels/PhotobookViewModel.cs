@@ -1296,7 +1296,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             if (IsBackgroundLoadingCanceled)
                 return;
 
-            var fileInfo = new FileInfo(RemoveExternalPrefix(url));
+            var fileInfo = new FileInfo(new Uri(RemoveExternalPrefix(url), UriKind.Absolute).LocalPath);
             Trace.Assert(ProjectLayout.ProjectFolder.ContainsPath(fileInfo.FullName, forcePrefix: true));
 
             fileInfo = new FileInfo(fileInfo.FullName.ToLowerInvariant());

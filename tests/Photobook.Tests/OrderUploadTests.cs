@@ -111,16 +111,23 @@ namespace Elnolin.Plugins.Photobook.Tests
 		}
 
 		[Fact]
-		public void CancelWhileUploadingCompletesOnTheCancelingThreadAndDeletesTheOrderAndTheCache()
+		public void CancelWhileUploadingCompletesOnTheCancelingThreadAfterTheCancelAndDeletesTheOrderAndTheCache()
 		{
 			VendorOrder vendorOrder;
 			var layout = PrepareOrder(2, out vendorOrder);
 			var task = NewUploadTask(layout);
-			var completedOn = new List<int>();
-			task.UploadCompleted += (sender, e) => completedOn.Add(Thread.CurrentThread.ManagedThreadId);
+			int cancelingThread = 0;
+			bool cancelReturned = false;
+			var completions = new List<Tuple<int, bool>>();
+			using (var completed = new ManualResetEventSlim())
 			using (var uploading = new ManualResetEventSlim())
 			using (var canceled = new ManualResetEventSlim())
 			{
+				task.UploadCompleted += (sender, e) =>
+				{
+					completions.Add(Tuple.Create(Thread.CurrentThread.ManagedThreadId, cancelReturned));
+					completed.Set();
+				};
 				task.UploadProgress.PropertyChanged += (sender, e) =>
 				{
 					uploading.Set();
@@ -129,8 +136,14 @@ namespace Elnolin.Plugins.Photobook.Tests
 				TestEnvironment.UploadQueue.EnqueueOrder(task);
 				Assert.True(uploading.Wait(TimeSpan.FromSeconds(30)));
 
-				task.CancelUpload();
+				cancelingThread = TestEnvironment.OnDispatcherThread(() =>
+				{
+					task.CancelUpload();
+					cancelReturned = true;
+					return Thread.CurrentThread.ManagedThreadId;
+				});
 				canceled.Set();
+				Assert.True(completed.Wait(TimeSpan.FromSeconds(30)));
 			}
 
 			for (int wait = 0; wait < 300 && TestEnvironment.UploadQueue.ActiveTask == task; wait++)
@@ -138,7 +151,7 @@ namespace Elnolin.Plugins.Photobook.Tests
 				Thread.Sleep(100);
 			}
 
-			Assert.Equal(new[] { Thread.CurrentThread.ManagedThreadId }, completedOn);
+			Assert.Equal(new[] { Tuple.Create(cancelingThread, true) }, completions);
 			Assert.Equal(OrderUploadTaskStatus.Canceled, task.Status);
 			Assert.False(TestEnvironment.Service.Orders.ContainsKey(vendorOrder.Id));
 			Assert.False(layout.OrderUploadCacheFolder.Exists);
