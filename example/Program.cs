@@ -179,7 +179,7 @@ namespace Photobook.Example
 			viewModel.PropertyChanged -= ViewModel_PropertyChanged;
 			viewModel.PropertyChanged += ViewModel_PropertyChanged;
 			string viewMode = viewModel.ContentViewMode ?? mainView.ViewMode;
-			var shownViewModel = viewModel.ContentViewModel ?? viewModel;
+			var shownViewModel = mainView.CurrentContentViewModel;
 
 			var view = container.GetExports<FrameworkElement, IViewModeMetadata>()
 				.Where(export => export.Metadata.ViewMode.Contains(viewMode))
