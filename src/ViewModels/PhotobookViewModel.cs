@@ -1307,14 +1307,14 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             var searchPattern = fileInfo.Name + ".*";
             libraryAdapter.BeginInvoke(mediaLibrary =>
                                            {
-                                               matchingFiles = ProjectLayout.ImagesFolder.GetFiles(searchPattern, SearchOption.TopDirectoryOnly);
+                                               matchingFiles = ProjectLayout.ImagesFolder.Exists ? ProjectLayout.ImagesFolder.GetFiles(searchPattern, SearchOption.TopDirectoryOnly) : new FileInfo[0];
                                                if (matchingFiles.Length != 0)
                                                {
                                                    request.Url = ResolveUrl(matchingFiles);
                                                    return;
                                                }
 
-                                               matchingFiles = ProjectLayout.ThumbnailFolder.GetFiles(searchPattern, SearchOption.TopDirectoryOnly);
+                                               matchingFiles = ProjectLayout.ThumbnailFolder.Exists ? ProjectLayout.ThumbnailFolder.GetFiles(searchPattern, SearchOption.TopDirectoryOnly) : new FileInfo[0];
                                                if (matchingFiles.Length != 0)
                                                {
                                                    request.Url = ResolveUrl(matchingFiles);
