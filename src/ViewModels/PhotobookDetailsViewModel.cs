@@ -222,6 +222,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             // Deletion only happens on Yes. Any other result leaves the project untouched.
             if (UXMessageBox.Show(message, title, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
+                MainView.TrySelectView("Photobook.Browsing");
                 this.ItemsViewModel.Delete(this.Items);
             }
         }

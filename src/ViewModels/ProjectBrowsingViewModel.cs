@@ -568,6 +568,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
                     if (ItemsCollectionView != null)
                         ItemsCollectionView.CollectionChanged += ItemsCollectionView_CollectionChanged;
+                    UpdateFilter();
                     ReportPropertyChanged("ItemsCollectionView");
                 }
             }

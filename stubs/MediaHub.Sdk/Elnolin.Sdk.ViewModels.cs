@@ -181,7 +181,8 @@ namespace Elnolin.Sdk.ViewModels
 
 		/// <summary>
 		/// The view mode shown inside this view; its view model is <see cref="ContentViewModel"/>,
-		/// which is this view model while no view mode is shown inside it.
+		/// which is this view model while no view mode is shown inside it. While this view is active,
+		/// the view model shown inside it is active too.
 		/// </summary>
 		public string ContentViewMode
 		{
@@ -190,7 +191,14 @@ namespace Elnolin.Sdk.ViewModels
 			{
 				if (contentViewMode != value)
 				{
+					var oldContentViewModel = IsActive ? ContentViewModel : null;
 					contentViewMode = value;
+					if (IsActive && oldContentViewModel != ContentViewModel)
+					{
+						DeactivateContentViewModel(oldContentViewModel);
+						ActivateContentViewModel();
+					}
+
 					OnContentViewModeChanged();
 					ReportPropertyChanged("ContentViewMode", "ContentViewModel");
 				}
@@ -277,10 +285,12 @@ namespace Elnolin.Sdk.ViewModels
 			}
 
 			OnActivated();
+			ActivateContentViewModel();
 		}
 
 		public void Deactivate()
 		{
+			DeactivateContentViewModel(ContentViewModel);
 			if (observedLibrary != null)
 			{
 				observedLibrary.FilesChanged -= Library_FilesChanged;
@@ -339,6 +349,23 @@ namespace Elnolin.Sdk.ViewModels
 
 		protected virtual void OnActivated()
 		{
+		}
+
+		private void ActivateContentViewModel()
+		{
+			var contentViewModel = ContentViewModel;
+			if (contentViewModel != null && contentViewModel != this && !contentViewModel.IsActive)
+			{
+				contentViewModel.Activate(ContentViewMode);
+			}
+		}
+
+		private void DeactivateContentViewModel(MainViewModelBase contentViewModel)
+		{
+			if (contentViewModel != null && contentViewModel != this && contentViewModel.IsActive)
+			{
+				contentViewModel.Deactivate();
+			}
 		}
 
 		protected virtual void OnDeactivated()
