@@ -193,10 +193,11 @@ namespace Elnolin.Sdk.ViewModels
 				{
 					var oldContentViewModel = IsActive ? ContentViewModel : null;
 					contentViewMode = value;
-					if (IsActive && oldContentViewModel != ContentViewModel)
+					var newContentViewModel = IsActive ? ContentViewModel : null;
+					if (oldContentViewModel != newContentViewModel)
 					{
 						DeactivateContentViewModel(oldContentViewModel);
-						ActivateContentViewModel();
+						ActivateContentViewModel(newContentViewModel);
 					}
 
 					OnContentViewModeChanged();
@@ -285,7 +286,7 @@ namespace Elnolin.Sdk.ViewModels
 			}
 
 			OnActivated();
-			ActivateContentViewModel();
+			ActivateContentViewModel(ContentViewModel);
 		}
 
 		public void Deactivate()
@@ -351,9 +352,8 @@ namespace Elnolin.Sdk.ViewModels
 		{
 		}
 
-		private void ActivateContentViewModel()
+		private void ActivateContentViewModel(MainViewModelBase contentViewModel)
 		{
-			var contentViewModel = ContentViewModel;
 			if (contentViewModel != null && contentViewModel != this && !contentViewModel.IsActive)
 			{
 				contentViewModel.Activate(ContentViewMode);
