@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using System.Windows.Threading;
 using Ellemex.Framework.MediaLibrary.Helper;
@@ -205,6 +206,10 @@ namespace Elnolin.Plugins.Photobook
                 catch (UnauthorizedAccessException ex)
                 {
                     MHStackTrace.Instance.Trace(ex);
+                }
+                catch (WebException)
+                {
+                    // Traced by the proxy; the asset stays to be uploaded.
                 }
 
                 lock (layout)

@@ -142,8 +142,12 @@ namespace Elnolin.Plugins.Photobook.Controls
             {
                 if (this.backEndVersionInformation == null)
                 {
+                    // A failed download of a version file is no error of the module, so it leaves
+                    // the error state as it was.
+                    Exception errorState = this.ErrorState;
                     DownloadAmerVersionTxt();
                     DownloadEmeaVersionTxt();
+                    this.ErrorState = errorState;
                     string[] entries =
                     {
                         BuildHostInformation(),
@@ -757,7 +761,8 @@ namespace Elnolin.Plugins.Photobook.Controls
 
         private void miniHubStub_AddPhotosToSelection(object sender, KeysAddedEventArgs e)
         {
-            string[] fileNames = this.moduleControl.GetPhotoSelectionFilenames();
+            // The module may return null instead of an empty array.
+            string[] fileNames = this.moduleControl.GetPhotoSelectionFilenames() ?? new string[0];
             // Existing keys come from the module's current selection, not from the project, so
             // only photos new to the selection are added.
             IEnumerable<long> oldKeys = fileNames.Select(FileHelper.GetKeyPartFromAssetFileName);

@@ -47,7 +47,7 @@ namespace Elnolin.Plugins.Photobook.Helper
 			// Scans every specific culture and takes the first whose region code matches after
 			// normalization.
 			var regionInfoList = from culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures)
-													 let region = new RegionInfo(culture.LCID)
+													 let region = new RegionInfo(culture.Name)
 													 select new {Culture = culture, Region = region};
 			var matchedCulture = regionInfoList.Where(item => string.Equals(CountryHelpers.NormalizeTwoLetterIsoRegionName(item.Region.TwoLetterISORegionName), twoLetterIsoRegionName, StringComparison.OrdinalIgnoreCase));
 			var regionInfo = matchedCulture.Select(item => item.Region).FirstOrDefault();

@@ -204,40 +204,49 @@ namespace Elnolin.Plugins.Photobook.Models
             if (LocalFile.Exists)
                 webRequest.IfModifiedSince = LocalFile.SafeLastWriteTimeUtc();
 
-            webRequest.BeginGetResponse(WebRequest_OnGetResponseCompleted,
+            IAsyncResult asyncResult = webRequest.BeginGetResponse(WebRequest_OnGetResponseCompleted,
                 new Tuple<HttpWebRequest, EventWaitHandle>(webRequest, downloadWaitHandle));
+            // The timeout does not apply to BeginGetResponse, so the request is aborted when it
+            // passes; the callback then ends with a WebException.
+            ThreadPool.RegisterWaitForSingleObject(asyncResult.AsyncWaitHandle,
+                (state, timedOut) => { if (timedOut) webRequest.Abort(); }, null, webRequest.Timeout, true);
         }
 
         /// <summary>
         /// Webs the request on get response completed.
         /// </summary>
         /// <param name="ar">The result of the asynchronous operation.</param>
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         private void WebRequest_OnGetResponseCompleted(IAsyncResult ar)
         {
             var asyncState = (Tuple<HttpWebRequest, EventWaitHandle>)ar.AsyncState;
             var webRequest = asyncState.Item1;
             var downloadWaitHandle = asyncState.Item2;
+            bool isCopying = false;
 
             try
             {
-                var webResponse = webRequest.EndGetResponse(ar) as HttpWebResponse;
-                if (webResponse != null && webResponse.StatusCode == HttpStatusCode.OK)
+                using (var webResponse = webRequest.EndGetResponse(ar) as HttpWebResponse)
                 {
-                    // Local file is outdated. Retrieve file from URL and save it.
-                    using (Stream webResponseStream = webResponse.GetResponseStream())
+                    if (webResponse != null && webResponse.StatusCode == HttpStatusCode.OK)
                     {
-                        if (webResponseStream != null)
+                        // Local file is outdated. Retrieve file from URL and save it.
+                        using (Stream webResponseStream = webResponse.GetResponseStream())
                         {
-                            if (!ProjectLayout.MediaClipBinariesFolder.Exists)
+                            if (webResponseStream != null)
                             {
-                                ProjectLayout.MediaClipBinariesFolder.Create();
-                            }
+                                if (!ProjectLayout.MediaClipBinariesFolder.Exists)
+                                {
+                                    ProjectLayout.MediaClipBinariesFolder.Create();
+                                }
 
-                            // FileMode.Create truncates any existing copy, so the new content
-                            // replaces the old file completely.
-                            using (FileStream localFileStream = LocalFile.Open(FileMode.Create))
-                            {
-                                webResponseStream.CopyTo(localFileStream);
+                                // FileMode.Create truncates any existing copy, so the new content
+                                // replaces the old file completely.
+                                using (FileStream localFileStream = LocalFile.Open(FileMode.Create))
+                                {
+                                    isCopying = true;
+                                    webResponseStream.CopyTo(localFileStream);
+                                }
                             }
                         }
                     }
@@ -246,28 +255,41 @@ namespace Elnolin.Plugins.Photobook.Models
             catch (WebException webException)
             {
                 // this exception typically happens when the HTTP response status code != 200
-                var webResponse = webException.Response as HttpWebResponse;
-
-                // File not found
-                if (webResponse != null && webResponse.StatusCode == HttpStatusCode.NotFound)
+                using (var webResponse = webException.Response as HttpWebResponse)
                 {
-                    // A 404 removes the local copy, and the download still counts as successful.
-                    LocalFile.Delete();
-                }
-                else if (webResponse == null || webResponse.StatusCode != HttpStatusCode.NotModified)
-                {
-                    Trace.TraceError("Online update failed for MediaClip binary \"{0}\".", LocalFile.Name);
-                    Trace.TraceInformation(webException.ToString());
+                    // File not found
+                    if (webResponse != null && webResponse.StatusCode == HttpStatusCode.NotFound)
+                    {
+                        // A 404 removes the local copy, and the download still counts as successful.
+                        LocalFile.Delete();
+                    }
+                    else if (webResponse == null || webResponse.StatusCode != HttpStatusCode.NotModified)
+                    {
+                        Trace.TraceError("Online update failed for MediaClip binary \"{0}\".", LocalFile.Name);
+                        Trace.TraceInformation(webException.ToString());
 
-                    // notify waiting code that download has failed.
-                    DownloadCompleted(this, new DownloadCompletedEventArgs { WaitHandle = downloadWaitHandle, Exception = webException });
-                    // Return here so that completion is not signalled a second time below.
-                    return;
+                        // notify waiting code that download has failed.
+                        DownloadCompleted(this, new DownloadCompletedEventArgs { WaitHandle = downloadWaitHandle, Exception = webException });
+                        // Return here so that completion is not signalled a second time below.
+                        return;
+                    }
                 }
 
                 // This log entry is not an error because otherwise we should increase the version string of the local file
                 Trace.TraceInformation("MediaClip binary \"{0}\" is up-to-date.", this.LocalFile.Name);
                 // local and remote files are identical. No download required.
+            }
+            catch (Exception exception)
+            {
+                Trace.TraceError("Online update failed for MediaClip binary \"{0}\".", LocalFile.Name);
+                Trace.TraceInformation(exception.ToString());
+
+                // A copy cut short would pass for up to date at the next download.
+                if (isCopying)
+                    LocalFile.Delete();
+
+                DownloadCompleted(this, new DownloadCompletedEventArgs { WaitHandle = downloadWaitHandle, Exception = exception });
+                return;
             }
 
             // notify waiting code that download is complete

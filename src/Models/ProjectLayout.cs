@@ -202,6 +202,7 @@ namespace Elnolin.Plugins.Photobook.Models
                 // The default thumbnail is written from the application resource whenever it is
                 // missing or empty, so a deleted file is recreated on the next access. This
                 // assumes the base folder already exists.
+                defaultPhotoThumbnailFile.Refresh();
                 if (defaultPhotoThumbnailFile.Exists == false
                     || defaultPhotoThumbnailFile.Length == 0)
                 {
@@ -210,7 +211,10 @@ namespace Elnolin.Plugins.Photobook.Models
                                                             FileAccess.Write, FileShare.Delete))
                     {
                         var resource = Application.GetResourceStream(ImageProvider.DefaultPhotoThumbnailUri);
-                        resource.Stream.CopyTo(stream);
+                        using (var resourceStream = resource.Stream)
+                        {
+                            resourceStream.CopyTo(stream);
+                        }
                     }
                 }
                 defaultPhotoThumbnailFile.Refresh();

@@ -139,14 +139,15 @@ namespace Elnolin.Plugins.Photobook.PhotoService {
                 // if the upload is successful the server response is an empty string
                 if (content != String.Empty)
                 {
-                    // Thrown only to reach the catch below, so a non-empty reply is traced and
-                    // never surfaces to the caller.
+                    // A non-empty reply fails the upload as a WebException, traced below and
+                    // passed on to the caller.
                     throw new WebException("Upload error");
                 }
             }
             catch (Exception e)
             {
                 MHStackTrace.Instance.Trace(e);
+                throw;
             }
             finally
             {

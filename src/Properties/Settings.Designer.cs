@@ -10,7 +10,7 @@ namespace Elnolin.Plugins.Photobook.Properties {
         private readonly System.Collections.Generic.Dictionary<string, Func<string>> placeholders;
 
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
-        private static readonly System.Text.RegularExpressions.Regex PlaceHolderRegex = new System.Text.RegularExpressions.Regex(@"(?<" + PlaceHolderName + @">{.*})");
+        private static readonly System.Text.RegularExpressions.Regex PlaceHolderRegex = new System.Text.RegularExpressions.Regex(@"(?<" + PlaceHolderName + @">{.*?})");
         private const string PlaceHolderName = "PlaceHolder";
 
         public static Settings Default {
@@ -318,15 +318,20 @@ namespace Elnolin.Plugins.Photobook.Properties {
         public string ExpandString(string value)
         {
             System.Text.RegularExpressions.Match m;
+            int start = 0;
             do
             {
-                m = PlaceHolderRegex.Match(value);
+                m = PlaceHolderRegex.Match(value, start);
                 if (m.Success)
                 {
                     var g = m.Groups[PlaceHolderName];
                     if (placeholders.Keys.Contains(g.Value))
                     {
                         value = value.Replace(g.Value, placeholders[g.Value]());
+                    }
+                    else
+                    {
+                        start = m.Index + 1;
                     }
                 }
             } while (m.Success);

@@ -55,8 +55,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         protected override bool ProcessChunk()
         {
-            // Any exception is traced and swallowed; in that case no reply is sent for the
-            // request.
+            // Any exception is traced and answered as an error, so the request is not left
+            // waiting.
             try
             {
                 // only create thumbnails for import
@@ -72,6 +72,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             catch (Exception ex)
             {
                 MHStackTrace.Instance.Trace(ex);
+                this.request.BeginReply(this.owner, LoadImageResult.CreateErrorResult(ex.Message));
             }
             // Returning false ends the task after a single chunk.
             return false;

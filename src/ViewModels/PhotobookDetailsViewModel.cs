@@ -165,6 +165,9 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 // Recomputed whenever SelectedItems is reported as changed, which
                 // OnItemContextChanged does, so the label follows the kind of the newly shown
                 // project.
+                if (this.Photobook == null)
+                    return Sdk.Resources.Strings.IDS_DELETE_ITEM;
+
                 switch (this.Photobook.MediaKindExtension)
                 {
                     case MediaKindExtension.PhotoBook:

@@ -216,7 +216,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 {
                     // The update service may be absent from the container; in that case only
                     // GoBack runs.
-                    IApplicationUpdate applicationUpdate = CompositionHelper.Default.Container.GetExportedValue<IApplicationUpdate>();
+                    IApplicationUpdate applicationUpdate = CompositionHelper.Default.Container.GetExportedValueOrDefault<IApplicationUpdate>();
                     if (applicationUpdate != null)
                     {
                         applicationUpdate.CheckForUpdates(true);

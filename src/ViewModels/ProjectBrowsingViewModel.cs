@@ -725,7 +725,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             }
 
             public override int GetHashCode() {
-                return Header.GetHashCode();
+                return StringComparer.OrdinalIgnoreCase.GetHashCode(ToString());
             }
 
             /// <summary>
@@ -869,9 +869,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             }
             set {
                 // Changes are taken only while this view is the current content and the value
-                // differs from the cached field. The getter always reads the stored setting, not
-                // the field.
-                if (value != mediaItemDisplayMode && MainView.CurrentContentViewModel == this) {
+                // differs from the stored setting, which the getter reads.
+                if (value != MediaItemDisplayMode && MainView.CurrentContentViewModel == this) {
                     mediaItemDisplayMode = value;
                     PhotobookViewHelper.Instance.Settings.SetMediaItemDisplayMode("Photobook.Browsing", value);
                     ReportPropertyChanged("MediaItemDisplayMode");

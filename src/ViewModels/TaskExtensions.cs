@@ -56,7 +56,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
 		public static Task<T> ContinueWithOnCancel<T>(this Task<T> self, Action<T> action, TaskScheduler scheduler)
 		{
-			self.ContinueWith(t => action(t.Result), CancellationToken.None, TaskContinuationOptions.NotOnRanToCompletion | TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.AttachedToParent, scheduler);
+			// A canceled task has no result, so the action gets the default value.
+			self.ContinueWith(t => action(default(T)), CancellationToken.None, TaskContinuationOptions.NotOnRanToCompletion | TaskContinuationOptions.NotOnFaulted | TaskContinuationOptions.AttachedToParent, scheduler);
 			return self;
 		}
 

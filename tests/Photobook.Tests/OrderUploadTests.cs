@@ -111,6 +111,20 @@ namespace Elnolin.Plugins.Photobook.Tests
 		}
 
 		[Fact]
+		public void AssetsTheServiceRefusesStayNotUploaded()
+		{
+			VendorOrder vendorOrder;
+			var layout = PrepareOrder(1, out vendorOrder);
+			TestEnvironment.Service.Orders.TryRemove(vendorOrder.Id, out vendorOrder);
+
+			var task = Upload(NewUploadTask(layout));
+
+			Assert.Equal(OrderUploadTaskStatus.AbortedDueToError, task.Status);
+			Assert.False(layout.GetAssets()[0].SuccessfullyUploaded);
+			Assert.Equal(0, task.UploadProgress.TotalProgress);
+		}
+
+		[Fact]
 		public void CancelWhileUploadingCompletesOnTheCancelingThreadAfterTheCancelAndDeletesTheOrderAndTheCache()
 		{
 			VendorOrder vendorOrder;

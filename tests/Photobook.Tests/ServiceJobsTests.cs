@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Elnolin.Plugins.Photobook.Models;
 using Elnolin.Plugins.Photobook.Properties;
@@ -25,6 +27,26 @@ namespace Elnolin.Plugins.Photobook.Tests
 			var fingerprints = MediaClipBinaries.Fingerprints.ToList();
 			Assert.Equal(5, fingerprints.Count);
 			Assert.All(fingerprints, fingerprint => Assert.Equal(40, fingerprint.HashString.Length));
+		}
+
+		[Fact]
+		public void ADesignerFileThatCannotBeWrittenFailsItsDownload()
+		{
+			var unused = TestEnvironment.Service;
+			// Read in a lambda, so that the binaries' addresses are taken once the settings point at the replacement.
+			Func<MediaClipBinary> versionTxt = () => MediaClipBinary.AmerVersionTxt;
+			Directory.CreateDirectory(versionTxt().LocalFile.FullName);
+			try
+			{
+				var download = Task.Run(() => versionTxt().Download());
+
+				Assert.True(((IAsyncResult)download).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30)));
+				Assert.True(download.IsFaulted);
+			}
+			finally
+			{
+				Directory.Delete(versionTxt().LocalFile.FullName);
+			}
 		}
 
 		[Fact]

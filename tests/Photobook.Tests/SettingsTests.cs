@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Threading.Tasks;
 using Elnolin.Plugins.Photobook.Models;
 using Elnolin.Plugins.Photobook.Properties;
 using Xunit;
@@ -14,6 +16,16 @@ namespace Elnolin.Plugins.Photobook.Tests
 			Assert.Equal(settings.PhotoServicesHostUrl + "/PhotoService/", settings.ExpandString(settings.PhotoServiceBaseUrl));
 			Assert.Equal(settings.PhotoServicesHostUrl + "/ECommerceBridge/Modules/Launcher.swf", settings.ExpandString(settings.LauncherSwfUrl));
 			Assert.Equal(ProjectLayout.MediaClipBinariesFolder.FullName + "\\Launcher.swf", settings.ExpandString(settings.LauncherSwfPath));
+		}
+
+		[Fact]
+		public void UnknownPlaceholdersStayAndTheKnownOnesBesideThemExpand()
+		{
+			var settings = new Settings();
+			var expanding = Task.Run(() => settings.ExpandString("{LocalMediaClip}|{Unknown}|{PhotoServicesHostUrl}"));
+
+			Assert.True(expanding.Wait(TimeSpan.FromSeconds(10)));
+			Assert.Equal(ProjectLayout.MediaClipBinariesFolder.FullName + "|{Unknown}|" + settings.PhotoServicesHostUrl, expanding.Result);
 		}
 	}
 }
