@@ -19,13 +19,13 @@ namespace Elnolin.Plugins.Photobook.Tests
 		}
 
 		[Fact]
-		public void UnknownPlaceholdersStayAndTheKnownOnesBesideThemExpand()
+		public async Task UnknownPlaceholdersStayAndTheKnownOnesBesideThemExpand()
 		{
 			var settings = new Settings();
 			var expanding = Task.Run(() => settings.ExpandString("{LocalMediaClip}|{Unknown}|{PhotoServicesHostUrl}"));
 
-			Assert.True(expanding.Wait(TimeSpan.FromSeconds(10)));
-			Assert.Equal(ProjectLayout.MediaClipBinariesFolder.FullName + "|{Unknown}|" + settings.PhotoServicesHostUrl, expanding.Result);
+			Assert.Same(expanding, await Task.WhenAny(expanding, Task.Delay(TimeSpan.FromSeconds(10))));
+			Assert.Equal(ProjectLayout.MediaClipBinariesFolder.FullName + "|{Unknown}|" + settings.PhotoServicesHostUrl, await expanding);
 		}
 	}
 }
