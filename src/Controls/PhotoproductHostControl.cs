@@ -142,12 +142,8 @@ namespace Elnolin.Plugins.Photobook.Controls
             {
                 if (this.backEndVersionInformation == null)
                 {
-                    // A failed download of a version file is no error of the module, so it leaves
-                    // the error state as it was.
-                    Exception errorState = this.ErrorState;
                     DownloadAmerVersionTxt();
                     DownloadEmeaVersionTxt();
-                    this.ErrorState = errorState;
                     string[] entries =
                     {
                         BuildHostInformation(),
@@ -361,7 +357,10 @@ namespace Elnolin.Plugins.Photobook.Controls
             catch (Exception exception)
             {
                 MHStackTrace.Instance.Trace(exception);
-                this.ErrorState = exception;
+                // Only the version files are forced, for the diagnostics; their failure is no
+                // error of the module and must not stop Save.
+                if (!force)
+                    this.ErrorState = exception;
                 return false;
             }
             return true;

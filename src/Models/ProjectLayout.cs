@@ -216,8 +216,8 @@ namespace Elnolin.Plugins.Photobook.Models
                             resourceStream.CopyTo(stream);
                         }
                     }
+                    defaultPhotoThumbnailFile.Refresh();
                 }
-                defaultPhotoThumbnailFile.Refresh();
                 return defaultPhotoThumbnailFile;
             }
         }
