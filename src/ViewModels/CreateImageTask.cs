@@ -96,7 +96,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             {
                 // The resize runs in a separate process, so a crash or memory blow-up while
                 // decoding cannot take down this process.
-                if (!OutOfProcess.Default.Invoke<string, string, Size, bool>((source2, target, size) => MediaClipHelper.CreateThumbnail(source2, target, size), source.LocalPath, this.fileInfo.FullName, MediaClipSize.Thumbnail))
+                if (!OutOfProcess.Default.Invoke<string, string, Size, bool>((sourcePath, target, size) => MediaClipHelper.CreateThumbnail(sourcePath, target, size), source.LocalPath, this.fileInfo.FullName, MediaClipSize.Thumbnail))
                 {
                     
                     this.request.BeginReply(

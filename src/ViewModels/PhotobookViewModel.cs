@@ -127,7 +127,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                     foreach (var photoKey in photoKeys)
                     {
                         // Positions start at 1 in item order, each tagged PhotoSelection.
-                        var newSlideshowFile = SlideshowFile.CreateNewSlideshowFile(entities, newSlideshow, photoKey, position | (int)PhotoUsages.PhotoSelection);
+                        SlideshowFile.CreateNewSlideshowFile(entities, newSlideshow, photoKey, position | (int)PhotoUsages.PhotoSelection);
                         position++;
                     }
                     newSlideshow.SetTwoLetterISORegionName(twoLetterIsoRegionName);
@@ -346,17 +346,17 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                          from file in files
                          where file.PKFile == asset.Key
                          select new { asset, file }).Select(
-                             @as => new
+                             pair => new
                              {
-                                 OldFilename = @as.asset.Value.Photo.Filename,
+                                 OldFilename = pair.asset.Value.Photo.Filename,
                                  PhotoInfo =
-                                     PhotoInfo.CreateWithPhoto(@as.file, ProjectLayout, ref deferredThumbnails)
+                                     PhotoInfo.CreateWithPhoto(pair.file, ProjectLayout, ref deferredThumbnails)
                              }).ToArray();
 
                     BeginCreateDeferredThumbnails(deferredThumbnails);
                     var photosForMediaKit =
-                        result.Where(cb => cb.PhotoInfo != null)
-                            .ToDictionary(cx => cx.OldFilename, p => p.PhotoInfo.Photo);
+                        result.Where(entry => entry.PhotoInfo != null)
+                            .ToDictionary(entry => entry.OldFilename, entry => entry.PhotoInfo.Photo);
 
                     foreach (var photoInfo in result.Select(entry => entry.PhotoInfo))
                     {
@@ -618,20 +618,20 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                     // Fix for usecase "button added to project but not in SelectionSlot_Files anymore"
                     dispatcher.Invoke(new Action(() =>
                     {
-                        var brokenAssets =
+                        var unknownTaskButtonAssets =
                             photoInfos.Where(entry => !entry.IsBroken).Where(
                                 entry => entry.Usage == PhotoUsages.TaskButton).Where(
                                     entry => !knownToMediaClipFileKeys.Contains(entry.FileKey)).ToArray();
 
-                        if (brokenAssets.Any())
+                        if (unknownTaskButtonAssets.Any())
                         {
                             Trace.TraceInformation(
                                 string.Format(CultureInfo.InvariantCulture,
                                     "Fixing files due to usecase 'task button added to project but not in SelectionSlot_Files anymore': \n{0}",
-                                    string.Join("\n", brokenAssets.Select(entry => entry.ToString()))));
+                                    string.Join("\n", unknownTaskButtonAssets.Select(entry => entry.ToString()))));
 
                             // Call returns directly no need to wait.
-                            UpdateEditedItems(brokenAssets.Select(photo => photo.MediaItem));
+                            UpdateEditedItems(unknownTaskButtonAssets.Select(photo => photo.MediaItem));
                         }
                     }));
 
@@ -754,8 +754,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                                  from slideshowFile in mediaLibrary.Entities.SlideshowFile.Where(entry =>
                                      entry.FKSlideshow == slideshowKey && (entry.Position & (int)PhotoUsages.Mask) == 0).
                                                               AsEnumerable()
-                                 let x = new { slideshowFile.FKFile, slideshowFile.Position }
-                                 from file in mediaLibrary.Entities.File.Where(entry => entry.PKFile == x.FKFile).
+                                 from file in mediaLibrary.Entities.File.Where(entry => entry.PKFile == slideshowFile.FKFile).
                                                          AsEnumerable()
                                  from folder in mediaLibrary.Entities.Folder.Where(entry => entry.PKFolder == file.FKFolder).
                                                            AsEnumerable()
@@ -787,9 +786,9 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                                 Debug.WriteLine("AD_We are back in the retry. Appending result");
                                 // The recursive call resets assets again, so this pass's result is
                                 // discarded.
-                                var result2 = LoadAssets().ToList();
-                                Debug.WriteLine("AD_Result2=" + result2.Count() + ")");
-                                return result2;
+                                var reloadedAssets = LoadAssets().ToList();
+                                Debug.WriteLine("AD_Result2=" + reloadedAssets.Count() + ")");
+                                return reloadedAssets;
                             }
                             else
                             {
@@ -839,14 +838,14 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
             if (duplicates.Any())
             {
-                var duplicaties = new StringBuilder();
+                var duplicatesText = new StringBuilder();
                 foreach (var entry in duplicates.OrderBy(entry => entry.Key))
                 {
-                    duplicaties.AppendLine(string.Format(
+                    duplicatesText.AppendLine(string.Format(
                         CultureInfo.InvariantCulture,
                         "\t\tFile: {0} {1} time(s)", entry.Key, entry.Value));
                 }
-                Trace.Fail("Duplicate entry detected. Project saving is broken.\n" + duplicaties);
+                Trace.Fail("Duplicate entry detected. Project saving is broken.\n" + duplicatesText);
             }
         }
         
@@ -972,16 +971,15 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                          where ProjectReader.Photos.Contains(fi.Name)
                          select new { file = fi, Key = FileHelper.GetKeyPartFromAssetFileName(fi.Name) };
 
-            var q = from e in from file in result
-                              from asset in assets
-                              select new { file, asset }
-                    where e.file.Key == e.asset.Key
-                    select new FileNameChange { OldFileName = e.file.file.Name, NewFileName = e.asset.Value.Photo.Filename };
+            var fileNameChanges = from thumbnail in result
+                                  from asset in assets
+                                  where thumbnail.Key == asset.Key
+                                  select new FileNameChange { OldFileName = thumbnail.file.Name, NewFileName = asset.Value.Photo.Filename };
 
-            if (q.Any())
+            if (fileNameChanges.Any())
             {
                 // Wraps old filenames into photoElement nodes of the project document and replaces their values with new filenames.
-                UpdateFilesInProjectXml(q);
+                UpdateFilesInProjectXml(fileNameChanges);
                 return true;
             }
             return false;
@@ -1000,11 +998,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             var photoElements = projectDocument.Descendants(photoElementName);
 
             var photosElementsToUpdate =
-                from e in from photo in photoElements
-                          from fileToUpdate in filesToUpdate
-                          select new { photo, fileToUpdate }
-                where e.photo.Value == e.fileToUpdate.OldFileName
-                select new { XElement = e.photo, NewFileName = e.fileToUpdate.NewFileName };
+                from photo in photoElements
+                from fileToUpdate in filesToUpdate
+                where photo.Value == fileToUpdate.OldFileName
+                select new { XElement = photo, NewFileName = fileToUpdate.NewFileName };
 
             foreach (var photo in photosElementsToUpdate)
             {
@@ -1017,11 +1014,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                                                 where fileName != null
                                                 select new { XElement = element, FileName = fileName.Value };
 
-            var elementsToUpdateAttributeValue = from e in from elementWithFileName in elementsWithFileNameAttribute
-                                                           from fileToUpdate in filesToUpdate
-                                                           select new { elementWithFileName, fileToUpdate }
-                                                 where e.elementWithFileName.FileName == e.fileToUpdate.OldFileName
-                                                 select new { e.elementWithFileName.XElement, e.fileToUpdate.NewFileName };
+            var elementsToUpdateAttributeValue = from elementWithFileName in elementsWithFileNameAttribute
+                                                 from fileToUpdate in filesToUpdate
+                                                 where elementWithFileName.FileName == fileToUpdate.OldFileName
+                                                 select new { elementWithFileName.XElement, fileToUpdate.NewFileName };
 
             foreach (var element in elementsToUpdateAttributeValue)
             {
@@ -1200,12 +1196,11 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                     // Asks again for as long as any file is offline and the user chooses retry.
                     while (photoInfos.Any(entry => entry.IsFileOffline))
                     {
-                        var show = ShowOfflineItemsDialog(photoInfos.Where(entry => entry.IsFileOffline).ToArray());
-                        if (!show)
+                        if (!ShowOfflineItemsDialog(photoInfos.Where(entry => entry.IsFileOffline).ToArray()))
                         {
                             break;
                         }
-                    };
+                    }
 
                     // If files are still offline, the order ends as completed without an upload.
                     if (photoInfos.Any(entry => entry.IsFileOffline))
@@ -1612,11 +1607,9 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
                     var photoWidth = (double)photo.Width;
                     var photoHeight = (double)photo.Height;
-                    var placeholderHeightAsDouble = (double)placeholderHeight;
-                    var placeholderWidthAsDouble = (double)placeholderWidth;
 
-                    var widthRatio = placeholderWidthAsDouble / photoWidth;
-                    var heightRatio = placeholderHeightAsDouble / photoHeight;
+                    var widthRatio = placeholderWidth / photoWidth;
+                    var heightRatio = placeholderHeight / photoHeight;
                     // The larger ratio scales the photo to cover the placeholder on both axes. The
                     // other axis overflows and is cropped.
                     var fillRatio = Math.Max(heightRatio, widthRatio);
@@ -1629,8 +1622,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                     // Example: a 400x300 placeholder and an 800x400 photo give ratios 0.5 and 0.75
                     // and fill 0.75. The photo scales to 600x300, with cropX (400-600)/2 = -100
                     // and cropY 0.
-                    var photoLeft = (((int)placeholderWidthAsDouble) - newPhotoWidth) / 2;
-                    var photoTop = (((int)placeholderHeightAsDouble) - newPhotoHeight) / 2;
+                    var photoLeft = (placeholderWidth - newPhotoWidth) / 2;
+                    var photoTop = (placeholderHeight - newPhotoHeight) / 2;
 
 
                     xElement.SetAttributeValue(CropXAttributeName, photoLeft.ToString(CultureInfo.InvariantCulture));
@@ -1842,13 +1835,13 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 {
                     bool saveData = false;
 
-                    var unAddedFiles = selectedFileKeys.Where(key =>
+                    var unaddedFileKeys = selectedFileKeys.Where(key =>
                     {
                         return !mediaLibrary.Entities.SlideshowFile.Any(s => s.FKSlideshow == this.SlideshowKey && s.FKFile == key);
 
                     });
 
-                    var files = unAddedFiles.Select(key => mediaLibrary.Entities.File.Where(file => file.PKFile == key).FirstOrDefault());
+                    var files = unaddedFileKeys.Select(key => mediaLibrary.Entities.File.Where(file => file.PKFile == key).FirstOrDefault());
 
                     foreach (var file in files)
                     {
@@ -1942,18 +1935,18 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             if (LicenseHelper.IsTrialExpired()) return (int)OverwriteDropEffect.Invalid;
             if (e != null && e.Data != null)
             {
-                var dragDropHelper = e.Data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
-                if (dragDropHelper != null)
+                var draggedItems = e.Data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
+                if (draggedItems != null)
                 {
                     // Cloud items accept images and videos, while library items accept only local
                     // images.
-                    if (!dragDropHelper.OfType<ICloudItem>().IsNullOrEmpty())
+                    if (!draggedItems.OfType<ICloudItem>().IsNullOrEmpty())
                     {
-                        if (dragDropHelper.OfType<IMediaItem>().Any(item => item.MediaKind == MediaKind.Image || item.MediaKind == MediaKind.Video))
+                        if (draggedItems.OfType<IMediaItem>().Any(item => item.MediaKind == MediaKind.Image || item.MediaKind == MediaKind.Video))
                             return (int)OverwriteDropEffect.Add;
                     }
 
-                    var libraryItems = dragDropHelper.OfType<LibraryItemViewModel>();
+                    var libraryItems = draggedItems.OfType<LibraryItemViewModel>();
                     if (!libraryItems.IsNullOrEmpty() && libraryItems.Any(item => item.MediaKind == MediaKind.Image && item.Uri.IsFile))
                     {
                         return (int)OverwriteDropEffect.Add;
@@ -1972,11 +1965,11 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         {
             if (e != null && e.Data != null)
             {
-                var dragDropHelper = e.Data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
-                if (dragDropHelper != null)
+                var draggedItems = e.Data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
+                if (draggedItems != null)
                 {
-                    if (!dragDropHelper.OfType<ICloudItem>().IsNullOrEmpty()
-                        && dragDropHelper.OfType<IMediaItem>().Any(item => item.MediaKind == MediaKind.Image || item.MediaKind == MediaKind.Video))
+                    if (!draggedItems.OfType<ICloudItem>().IsNullOrEmpty()
+                        && draggedItems.OfType<IMediaItem>().Any(item => item.MediaKind == MediaKind.Image || item.MediaKind == MediaKind.Video))
                     {
                         // Removing before adding keeps a single subscription across repeated
                         // drops.
@@ -1984,14 +1977,14 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                         BIUDownloadHelper.Instance.AddDownloadedFile += BIUDownloadHelper_AddDownloadedFile;
                         // Tagged with CloudDownloadIdBase + SlideshowKey, the same id the handler
                         // checks, so downloads started for other projects are ignored.
-                        BIUDownloadHelper.Instance.DownloadFiles(dragDropHelper.OfType<ICloudItem>(), (int)(CloudDownloadIdBase + SlideshowKey));
+                        BIUDownloadHelper.Instance.DownloadFiles(draggedItems.OfType<ICloudItem>(), (int)(CloudDownloadIdBase + SlideshowKey));
                     }
                     else
                     {
-                        var libraryItems = dragDropHelper.OfType<LibraryItemViewModel>();
+                        var libraryItems = draggedItems.OfType<LibraryItemViewModel>();
                         if (!libraryItems.IsNullOrEmpty() && libraryItems.Any(item => item.MediaKind == MediaKind.Image && item.Uri.IsFile))
                         {
-                            var selectedFileKeys = dragDropHelper.OfType<LibraryItemViewModel>()
+                            var selectedFileKeys = draggedItems.OfType<LibraryItemViewModel>()
                                 .Where(item => item.MediaKind == MediaKind.Image && item.Uri.IsFile)
                                 .Select(item => item.FileKey).ToList();
                             AddSelectedFilesToPhotoBook(selectedFileKeys);
@@ -2024,10 +2017,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         {
             if (e != null && e.Data != null)
             {
-                var dragDropHelper = e.Data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
-                if (dragDropHelper != null)
+                var draggedItems = e.Data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
+                if (draggedItems != null)
                 {
-                    var libraryItems = dragDropHelper.OfType<LibraryItemViewModel>();
+                    var libraryItems = draggedItems.OfType<LibraryItemViewModel>();
                     if (libraryItems != null && libraryItems.Any(item => !item.IsLocalFile))
                     {
                         foreach (LibraryItemViewModel item in libraryItems)
@@ -2049,11 +2042,11 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         {
             if (data == null) return 0;
 
-            var dragDropHelper = data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
-            if (dragDropHelper == null) return 0;
+            var draggedItems = data.GetData(typeof(DragDropHelper)) as System.Collections.IList;
+            if (draggedItems == null) return 0;
 
-            var count = dragDropHelper.OfType<LibraryItemViewModel>().Count(item => item.MediaKind == MediaKind.Image && item.Uri.IsFile);
-            return (int)(count > 0 ? count : dragDropHelper.Count);
+            var count = draggedItems.OfType<LibraryItemViewModel>().Count(item => item.MediaKind == MediaKind.Image && item.Uri.IsFile);
+            return count > 0 ? count : draggedItems.Count;
         }
 
         /// <summary>
