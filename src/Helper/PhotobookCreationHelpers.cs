@@ -93,7 +93,7 @@ namespace Elnolin.Plugins.Photobook.Helper
             {
                 // Only slideshows of kind 1 count as existing names for this check.
                 var result = from item in mediaLibrary.Entities.Slideshow
-                             where item.Kind == 1
+                             where item.Kind == PhotobookViewModel.SlideshowKindPhotobook
                              select item.Name;
 
                 // A hash set gives fast lookups for the repeated Contains calls in naming and

@@ -44,6 +44,6 @@ namespace Elnolin.Plugins.Photobook.Helper
         /// <summary>
         /// The empty default handler lets the event be raised without a null check.
         /// </summary>
-        public event EventHandler RegionChanged = (e, o) => { };
+        public event EventHandler RegionChanged = (sender, e) => { };
     }
 }

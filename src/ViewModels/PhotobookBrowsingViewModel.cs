@@ -37,7 +37,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
     public class PhotobookBrowsingViewModel : MainViewModelBase, IItemsViewModel, IPhotobook, ICreateNewProjectProvider, ILoadItemsAsync
     {
         // This starts as an empty delegate so that it can be raised without a null check.
-        public event EventHandler ItemsLoaded = (e, o) => { };
+        public event EventHandler ItemsLoaded = (sender, e) => { };
 
         // This is a zero-length array shared by all instances. It is never modified;
         // SetSelectedItems replaces it instead of adding to it.
@@ -124,7 +124,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 // translated to a database query. The sort by product and then newest key first
                 // only sets the order in which items reach AddPhotobook, which re-sorts them by
                 // name.
-                var photobooks = (from slideshow in mediaLibrary.Entities.Slideshow.Where(slideshow => slideshow.Kind == 1).AsEnumerable()
+                var photobooks = (from slideshow in mediaLibrary.Entities.Slideshow.Where(slideshow => slideshow.Kind == PhotobookViewModel.SlideshowKindPhotobook).AsEnumerable()
                                   select new PhotobookViewModel(slideshow, slideshow.GetTwoLetterISORegionName(), slideshow.GetProduct()) into photobook
                                   orderby photobook.Product, photobook.SlideshowKey descending
                                   select photobook).ToList();
@@ -403,7 +403,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             if (items.Count == 0)
                 return;
 
-            string titel;
+            string title;
             string format;
             // The product-specific title and question are used only for a single selection. Two or
             // more items always use the generic text, which takes the count as its argument.
@@ -413,26 +413,26 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 switch (selection.Product)
                 {
                     case Photoproduct.Photobook:
-                        titel = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOK;
+                        title = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTOBOOK;
                         format = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECT_QUESTION_FORMAT_PHOTOBOOK;
                         break;
                     case Photoproduct.Calendar:
-                        titel = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_CALENDAR;
+                        title = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_CALENDAR;
                         format = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECT_QUESTION_FORMAT_CALENDAR;
                         break;
                     case Photoproduct.GreetingCard:
-                        titel = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_CARD;
+                        title = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_CARD;
                         format = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECT_QUESTION_FORMAT_CARD;
                         break;
                     default:   //all product types
-                        titel = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTO_PRODUCTS;
+                        title = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTO_PRODUCTS;
                         format = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECTS_QUESTION_FORMAT;
                         break;
                 }
             }
             else //The PhotobookBrowsingView items have mixed kinds, but there is only the next button in context.menu
             {
-                titel = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTO_PRODUCTS;
+                title = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PHOTO_PRODUCTS;
                 format = Strings.IDS_PHOTOBOOKPLUGIN_DELETE_PROJECTS_QUESTION_FORMAT;
             }
 
@@ -445,7 +445,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 format = string.Format(CultureInfo.CurrentCulture, format, items.Count.ToString(CultureInfo.CurrentCulture));
             }
 
-            if (UXMessageBox.Show(format, titel, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+            if (UXMessageBox.Show(format, title, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
                 // The Cast throws if the list holds anything other than PhotobookViewModel. Each
                 // item is removed from the UI collection before its data is deleted.

@@ -157,7 +157,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         /// <summary>
         /// Gets the text of the delete menu item.
         /// </summary>
-        [PropertyDependency(new string[] { "SelectedItems" })]
+        [PropertyDependency("SelectedItems")]
         public string DeleteMenuItemText
         {
             get
@@ -241,9 +241,9 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             // Name and details are refreshed first. IsItemInfoEnabled and SelectedItems follow,
             // and SelectedItems also drives DeleteMenuItemText. The view is then stored as last
             // view for the new context.
-            this.ReportPropertyChanged(new[] { "PhotobookName", "PhotobookDetailInfos" });
+            this.ReportPropertyChanged("PhotobookName", "PhotobookDetailInfos");
 
-            this.ReportPropertyChanged(new[] { "IsItemInfoEnabled", "SelectedItems"});
+            this.ReportPropertyChanged("IsItemInfoEnabled", "SelectedItems");
             this.SaveAsLastView();
         }
 

@@ -219,8 +219,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
 			// The store's own view model is deactivated too, when it is one, so it does not keep
 			// running behind this view.
-			if (appStore is MainViewModelBase storeMVMB)
-				storeMVMB.Deactivate();
+			if (appStore is MainViewModelBase storeViewModel)
+				storeViewModel.Deactivate();
 		}
 
 		#endregion MainViewModelBase contract
@@ -252,7 +252,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
 			// Here's our sequence.
 			// [In worker thread...]
-			CustomThreadPool.QueueUserWorkItem((Action)LaunchDownloadScenario);
+			CustomThreadPool.QueueUserWorkItem(LaunchDownloadScenario);
 
 			// The scenario continues here. State is passed via state argument. First we download the asset list and order info.
 			void LaunchDownloadScenario()
@@ -262,7 +262,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 				// handler can reach the order and report completion without touching shared state.
 				var downloadTask = new Task<DownloadResult>(DownloadAssetListAndOrderInfo, prepUploadInfo, cancellationToken).
 					ContinueWithOnFault(ReportUploadFailureServerUnavailable, uiContext).
-					ContinueWithAction((Action<DownloadResult>)DownloadingFinished);
+					ContinueWithAction(DownloadingFinished);
 				downloadTask.Start();
 				// Blocks this pool thread until the whole chain finishes; the later stages are
 				// attached to their parents, so this wait also covers their faults.
@@ -274,8 +274,8 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 			{
 				var parseTask = new Task<ParseResult>(ParseAssetListAndOrderInfo, result, cancellationToken, TaskCreationOptions.AttachedToParent).
 					ContinueWithOnFault(ReportServerResponseError, uiContext).
-					ContinueWithAction((Action<ParseResult>)NavigateToAppStoreIfNeeded, uiContext).
-					ContinueWithAction((Action<ParseResult>)ParsingFinished);
+					ContinueWithAction(NavigateToAppStoreIfNeeded, uiContext).
+					ContinueWithAction(ParsingFinished);
 				parseTask.Start();
 				parseTask.WaitAndHandleException<StartUploadException>(cancellationToken);
 			}
@@ -285,7 +285,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 			{
 				var mapTask = new Task<MapResult>(MapAssetListToFileNames, result, cancellationToken, TaskCreationOptions.AttachedToParent).
 					ContinueWithOnFault(ReportAssetListFailure, uiContext).
-					ContinueWithAction((Action<MapResult>)MappingFinished);
+					ContinueWithAction(MappingFinished);
 				mapTask.Start();
 				mapTask.WaitAndHandleException<StartUploadException>(cancellationToken);
 			}
@@ -294,14 +294,14 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 			void MappingFinished(MapResult result)
 			{
 				var prepareTask = new Task<PrepareResult>(PrepareOrderUploadLayout, result, cancellationToken, TaskCreationOptions.AttachedToParent).
-					ContinueWithAction((Action<PrepareResult>)(prepareResult =>
+					ContinueWithAction(prepareResult =>
 					{
 						var copyTask = new Task<CopyResult>(CopyAssets, prepareResult, cancellationToken, TaskCreationOptions.AttachedToParent).
 							ContinueWithOnFault(ReportCopyAssetsError, uiContext).
-							ContinueWithAction((Action<CopyResult>)EnqueueOrder, uiContext);
+							ContinueWithAction(EnqueueOrder, uiContext);
 						copyTask.Start();
 						copyTask.WaitAndHandleException<StartUploadException>(cancellationToken);
-					}));
+					});
 				// The prepare step is started on the UI context because PrepareOrderUploadLayout
 				// creates and shows an UploadProgress window; its continuation, which holds the
 				// copy, carries no scheduler argument, so the copy is not tied to the UI context.

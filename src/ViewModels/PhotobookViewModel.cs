@@ -52,7 +52,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         /// BIUDownloadHelper_AddDownloadedFile matches.
         /// </summary>
         private const long CloudDownloadIdBase = 30000;
-        private const int SlideshowKindPhotobook = 1;
+        internal const int SlideshowKindPhotobook = 1;
 
         private readonly Slideshow slideshowEntity;
         private readonly LibraryAdapter libraryAdapter = MediaLibraries.LocalLibrary;

@@ -86,7 +86,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         }
 
         protected override void OnThumbnailSizeChanged(int newValue) {
-            PhotobookViewHelper.Instance.Settings.SetThumbnailSize("Photobook.Browsing", (double)newValue);
+            PhotobookViewHelper.Instance.Settings.SetThumbnailSize("Photobook.Browsing", newValue);
         }
 
         protected override void OnContentViewModeChanged() {
