@@ -253,22 +253,22 @@ namespace Elnolin.Plugins.Photobook.Controls
 
             // The FlashVars string built here is passed along with download failures for
             // diagnostics.
-            string size = ConfigureModuleControl();
+            string flashVars = ConfigureModuleControl();
 
             if (!TryDownloadMinVersionsXml())
-                owner.OnDownloadFailed(this.ErrorState, size, MediaClipBinaries.Fingerprints);
+                owner.OnDownloadFailed(this.ErrorState, flashVars, MediaClipBinaries.Fingerprints);
             else if (!CheckMinVersionsXml())
             {
                 // A false result with ErrorState set means the XML was unreadable, so it counts as
                 // a download failure. A false result with no error means the installed version is
                 // below the minimum.
                 if (HasError)
-                    owner.OnDownloadFailed(this.ErrorState, size, MediaClipBinaries.Fingerprints);
+                    owner.OnDownloadFailed(this.ErrorState, flashVars, MediaClipBinaries.Fingerprints);
                 else
                     owner.OnApplicationUpdateRequired();
             }
             else if (!TryDownloadFlashFiles())
-                owner.OnDownloadFailed(this.ErrorState, size, MediaClipBinaries.Fingerprints);
+                owner.OnDownloadFailed(this.ErrorState, flashVars, MediaClipBinaries.Fingerprints);
             else
                 LoadModule();
         }
@@ -297,13 +297,13 @@ namespace Elnolin.Plugins.Photobook.Controls
 
         private string ConfigureModuleControl()
         {
-            string lang = this.photoProject.TwoLetterIsoRegionName;
+            string country = this.photoProject.TwoLetterIsoRegionName;
             Photoproduct photoproduct = this.photoProject.Product;
             // Loading is started explicitly by LoadModule after all downloads succeed.
             this.moduleControl.StartAutomatically = false;
             this.moduleControl.Culture = System.Globalization.CultureInfo.CurrentUICulture.Name;
             moduleControl.AppMode = this.owner.AppMode;
-            this.moduleControl.Country = lang.ToUpperInvariant();
+            this.moduleControl.Country = country.ToUpperInvariant();
             this.moduleControl.GatewayUrl = Settings.Default.ExpandString(Settings.Default.GatewayUrl);
             this.moduleControl.LauncherPath = new Uri(MediaClipBinary.LauncherSwf.LocalFile.FullName, UriKind.Absolute).AbsoluteUri;
             this.moduleControl.ModulePath = new Uri(MediaClipBinary.GetModule(photoproduct).FullName, UriKind.Absolute).AbsoluteUri;
@@ -566,9 +566,9 @@ namespace Elnolin.Plugins.Photobook.Controls
                     CanForwardFileChangedNotification = true;
                 }));
             }
-            catch (InvalidOperationException e1)
+            catch (InvalidOperationException exception)
             {
-                Trace.Fail(e1.ToString());
+                Trace.Fail(exception.ToString());
                 // The request is always completed, even with an empty set, so the module is not
                 // left waiting.
                 e.Complete(new Photo[0]);

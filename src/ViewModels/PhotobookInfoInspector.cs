@@ -70,21 +70,21 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
             // Pass 0 scans creation dates and pass 1 scans modification dates, each for its
             // minimum and maximum.
-            for (int c = 0; c < 2; c++)
+            for (int pass = 0; pass < 2; pass++)
             {
                 DateTime startDate = DateTime.MaxValue;
                 DateTime endDate = DateTime.MinValue;
                 foreach (PhotobookViewModel photobook in photobooks)
                 {
-                    DateTime modificationDate = c == 0 ? photobook.CreationDate : photobook.ModificationDate;
-                    if (startDate > modificationDate)
+                    DateTime date = pass == 0 ? photobook.CreationDate : photobook.ModificationDate;
+                    if (startDate > date)
                     {
-                        startDate = modificationDate;
+                        startDate = date;
                     }
 
-                    if (endDate < modificationDate)
+                    if (endDate < date)
                     {
-                        endDate = modificationDate;
+                        endDate = date;
                     }
                 }
 
@@ -93,12 +93,12 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 if ((endDate - startDate).TotalDays < 1)
                 {
                     // Single day
-                    AddItemInfo(this.ItemsInfo, c == 0 ? Strings.IDS_CREATION_TIME : Strings.IDS_MODIFICATION_DATE, startDate.ToShortDateString());
+                    AddItemInfo(this.ItemsInfo, pass == 0 ? Strings.IDS_CREATION_TIME : Strings.IDS_MODIFICATION_DATE, startDate.ToShortDateString());
                 }
                 else
                 {
                     // Date difference
-                    AddItemInfo(this.ItemsInfo, c == 0 ? Strings.IDS_CREATION_TIME : Strings.IDS_MODIFICATION_DATE, startDate.ToShortDateString() + " - " + endDate.ToShortDateString());
+                    AddItemInfo(this.ItemsInfo, pass == 0 ? Strings.IDS_CREATION_TIME : Strings.IDS_MODIFICATION_DATE, startDate.ToShortDateString() + " - " + endDate.ToShortDateString());
                 }
             }
         }

@@ -153,10 +153,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             // whenever the context changes.
             ReportPropertyChanged("CurrentProject", "Title");
 
-            if (CurrentProject != null)
-            {
-            }
-            else
+            if (CurrentProject == null)
             {
                 // Without a project there is nothing to show, so the host control is released.
                 HostControl = null;
@@ -179,9 +176,6 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 if (HostControl == null)
                 {
                     HostControl = new PhotoproductHostControl(this);
-                }
-                else
-                {
                 }
             }
             else

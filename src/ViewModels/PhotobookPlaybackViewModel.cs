@@ -85,7 +85,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
             {
                 // The window is created before ItemContext is set so CanPlay refuses a second Play
                 // while this one is being set up.
-                fullscreenWindow = new FullScreenPhotobookPlaybackWindow { Owner = ApplicationExtensions.FindActiveWindow(Application.Current), DataContext = this };
+                fullscreenWindow = new FullScreenPhotobookPlaybackWindow { Owner = Application.Current.FindActiveWindow(), DataContext = this };
                 ItemContext = item;
                 // The window's HostControl follows this view model, so a host control created or
                 // released later reaches the window too.

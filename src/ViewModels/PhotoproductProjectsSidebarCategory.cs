@@ -10,7 +10,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
     /// Category heading for photo-product projects; its CategoryId is the key that the provider and
     /// the "all" entry attach under.
     /// </summary>
-    [ExportSidebarItem("Sidebar.Library", 4400)]
+    [ExportSidebarItem("Sidebar.Library", PhotobookSidebarValues.PhotoproductsCategoryPriority)]
     public class PhotoproductProjectsSidebarCategory : SidebarCategory
     {
         public const string CategoryId = "SidebarCategory.PhotoProducts";

@@ -14,7 +14,7 @@ namespace Elnolin.Plugins.Photobook.ViewModels
     /// <summary>
     /// Order 4410 places this entry within the category that orders itself at 4400 in the library.
     /// </summary>
-    [ExportSidebarItem("SidebarCategory.PhotoProducts", 4410)]
+    [ExportSidebarItem("SidebarCategory.PhotoProducts", PhotobookSidebarValues.PhotoproductsAllPriority)]
     public class PhotoproductsAllSidebarItem : SidebarItem
     {
         public const string AutomationIdString = "Sidebar.PhotoproductsAll";

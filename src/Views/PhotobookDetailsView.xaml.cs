@@ -2,13 +2,14 @@ using System;
 using System.ComponentModel.Composition;
 using System.Windows.Input;
 using System.Windows.Controls;
+using Elnolin.Sdk.Attributes;
 
 namespace Elnolin.Plugins.Photobook.Views
 {
     /// <summary>
     /// Interaction logic for PhotobookDetailsView.xaml
     /// </summary>
-    [Elnolin.Sdk.Attributes.ExportViewAttribute("Photobook.Details")]
+    [ExportView("Photobook.Details")]
     [PartCreationPolicy(CreationPolicy.NonShared)]
     public partial class PhotobookDetailsView : UserControl
     {

@@ -82,10 +82,6 @@ namespace Elnolin.Plugins.Photobook.Views
 		}
 
 		/// <summary>
-		/// Raises the <see cref="E:System.Windows.UIElement.KeyDown"/> event.
-		/// </summary>
-		/// <param name="e">The <see cref="T:System.Windows.Input.KeyEventArgs"/> that contains the event data.</param>
-		/// <summary>
 		/// The view model works on the items selected in the list.
 		/// </summary>
 		private void projectList_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -93,6 +89,10 @@ namespace Elnolin.Plugins.Photobook.Views
 			((ViewModels.ProjectBrowsingViewModel)this.DataContext).SetSelectedItems(this.projectList.SelectedItems);
 		}
 
+		/// <summary>
+		/// Raises the <see cref="E:System.Windows.UIElement.KeyDown"/> event.
+		/// </summary>
+		/// <param name="e">The <see cref="T:System.Windows.Input.KeyEventArgs"/> that contains the event data.</param>
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			if (e == null) throw new ArgumentNullException("e");
