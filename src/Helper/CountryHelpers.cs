@@ -56,28 +56,18 @@ namespace Elnolin.Plugins.Photobook.Helper
 							// Keeps only items whose first "value" (region code) and first "label"
 							// (display name) are both non-empty. Other items are dropped without
 							// notice.
-							var items = from e in (from item in xdoc.Descendants("item")
-							                       select new
-							                       {
-							                       	item,
-							                       	regionNameElement = item.Descendants("value").FirstOrDefault()
-							                       })
-							            	where (e.regionNameElement != null)
-							            	let regionName = e.regionNameElement.Value
-							            	where (!string.IsNullOrEmpty(regionName))
-							            	select new
-							            	{
-							            		e,
-							            		regionName,
-							            		labelElement = e.item.Descendants("label").FirstOrDefault()
-							            	}
-							            	into fd
-							            	where (fd.labelElement != null)
-							            	let label = fd.labelElement.Value
-							            	where (!string.IsNullOrEmpty(label))
-							            	select new {fd, label};
+							var items = from item in xdoc.Descendants("item")
+							            let regionNameElement = item.Descendants("value").FirstOrDefault()
+							            where (regionNameElement != null)
+							            let regionName = regionNameElement.Value
+							            where (!string.IsNullOrEmpty(regionName))
+							            let labelElement = item.Descendants("label").FirstOrDefault()
+							            where (labelElement != null)
+							            let label = labelElement.Value
+							            where (!string.IsNullOrEmpty(label))
+							            select new {regionName, label};
 
-							IEnumerable<ExtendedRegionInfo> countries = items.Select(a => new ExtendedRegionInfo(a.fd.regionName, a.label));
+							IEnumerable<ExtendedRegionInfo> countries = items.Select(item => new ExtendedRegionInfo(item.regionName, item.label));
 							// ExtendedRegionInfo equality uses the code alone and ignores case, so
 							// for duplicate codes the first item wins.
 							localizedRegions = new HashSet<ExtendedRegionInfo>(countries);
@@ -253,8 +243,8 @@ namespace Elnolin.Plugins.Photobook.Helper
 
 							// create a namespace to the node name. Without this nodes from other namespaces will 
 							// not get identified because they have different root element name space.                     
-							XName r = XName.Get("string", "http://schemas.microsoft.com/2003/10/Serialization/Arrays");
-							IEnumerable<string> itemCollection = xdoc.Descendants(r).Select(node => node.Value);
+							XName stringElementName = XName.Get("string", "http://schemas.microsoft.com/2003/10/Serialization/Arrays");
+							IEnumerable<string> itemCollection = xdoc.Descendants(stringElementName).Select(node => node.Value);
 							countries = new HashSet<string>(itemCollection);
 						}
 					}

@@ -11,11 +11,11 @@ namespace Elnolin.Plugins.Photobook.Helper
 		/// </summary>
 		public static void DownloadFlashPlayer()
 		{
-			using (RegistryKey defaultBrowserKey = Registry.ClassesRoot.OpenSubKey(@"Applications\iexplore.exe\shell\open\command"))
+			using (RegistryKey iexploreCommandKey = Registry.ClassesRoot.OpenSubKey(@"Applications\iexplore.exe\shell\open\command"))
 			{
-				if (null == defaultBrowserKey) return;
+				if (null == iexploreCommandKey) return;
 
-				string registryEntry = defaultBrowserKey.GetValue(null) as string;
+				string registryEntry = iexploreCommandKey.GetValue(null) as string;
 				if (null == registryEntry) return;
 
 				// Removes the " %1" argument placeholder so the rest can be started as the program

@@ -43,15 +43,15 @@ namespace Elnolin.Plugins.Photobook.Helper
 		{
 			bool success = false;
 			// Used only to reach the target directory, which is created if missing before export.
-			var result = new FileInfo(target);
+			var targetFile = new FileInfo(target);
 
 			try
 			{
 				using (var manager = new ImageManager(source))
 				{
-					if (!result.Directory.Exists)
+					if (!targetFile.Directory.Exists)
 					{
-						result.Directory.Create();
+						targetFile.Directory.Create();
 					}
 
 					manager.Init();

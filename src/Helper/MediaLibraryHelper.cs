@@ -13,7 +13,7 @@ namespace Elnolin.Plugins.Photobook.Helper
         {
             // Passes null to the callback when the key matches no file, since FirstOrDefault of an
             // empty result gives null.
-            BeginGetItems(new List<long> { filekey }, item => callback(item.FirstOrDefault()));
+            BeginGetItems(new List<long> { filekey }, items => callback(items.FirstOrDefault()));
         }
 
         public static void BeginGetItems(IEnumerable<long> fileKeys, Action<IEnumerable<LibraryItemViewModel>> callback)
@@ -36,13 +36,13 @@ namespace Elnolin.Plugins.Photobook.Helper
 
             // Find files in the local library
             var request = from fileKey in fileKeys
-                          from x in entities.File
-                          where fileKey == x.PKFile
+                          from file in entities.File
+                          where fileKey == file.PKFile
                           from folder in entities.Folder
-                          where x.FKFolder == folder.PKFolder
+                          where file.FKFolder == folder.PKFolder
                           from drive in entities.Drive
                           where folder.FKDrive == drive.PKDrive
-                          select new { File = x, Folder = folder, Drive = drive };
+                          select new { File = file, Folder = folder, Drive = drive };
 
             foreach (var item in request)
             {

@@ -76,7 +76,7 @@ namespace Elnolin.Plugins.Photobook.Helper
 
         public static PredefinedButtonId ShowUXMessageBox<TMessageBase>() where TMessageBase : MessageBase, new()
         {
-            return MessageBoxHelper.ShowUXMessageBox(Activator.CreateInstance<TMessageBase>());
+            return MessageBoxHelper.ShowUXMessageBox(new TMessageBase());
         }
 
         public static PredefinedButtonId ShowUXMessageBox(MessageBase msg)

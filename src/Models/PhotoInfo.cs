@@ -300,8 +300,8 @@ namespace Elnolin.Plugins.Photobook.Models
         /// </summary>
         private static string BuildAssetPath(DirectoryInfo folder, long key, string hash)
         {
-            string thumbnailFileName = FileHelper.BuildAssetFileName(key, hash);
-            return Path.Combine(folder.FullName, thumbnailFileName);
+            string fileName = FileHelper.BuildAssetFileName(key, hash);
+            return Path.Combine(folder.FullName, fileName);
         }
     }
 }

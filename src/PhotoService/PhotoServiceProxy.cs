@@ -82,9 +82,9 @@ namespace Elnolin.Plugins.Photobook.PhotoService {
         {
             try
             {
-                var r = this.uploadRequest;
-                if (r != null)
-                    r.Abort();
+                var request = this.uploadRequest;
+                if (request != null)
+                    request.Abort();
             }
             catch (Exception e)
             {
@@ -254,9 +254,7 @@ namespace Elnolin.Plugins.Photobook.PhotoService {
             try
             {
                 var response = WebHelper.GetResponse(webRequest);
-                var content = WebHelper.GetContent(response);
-
-                return content;
+                return WebHelper.GetContent(response);
             }
             catch (WebException e)
             {

@@ -75,8 +75,7 @@ namespace Elnolin.Plugins.Photobook.PhotoService
         /// </summary>
         private static XmlNamespaceManager GetNamespaceManagerForAssetAndOrderInfo(XmlDocument xmlResponse)
         {
-            var namespaceManager = new XmlNamespaceManager(xmlResponse.NameTable);
-            return namespaceManager;
+            return new XmlNamespaceManager(xmlResponse.NameTable);
         }
 
         public static DateTime ExtractExpirationDate(string response)
