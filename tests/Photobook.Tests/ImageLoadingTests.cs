@@ -10,7 +10,7 @@ using Xunit;
 namespace Elnolin.Plugins.Photobook.Tests
 {
 	/// <summary>
-	/// The designer asks for project images that are not made yet (job 5): they are made from the
+	/// The designer asks for project images that are not made yet: they are made from the
 	/// original photo, and the request is answered with their URL.
 	/// </summary>
 	public class ImageLoadingTests

@@ -15,7 +15,7 @@ using Xunit;
 namespace Elnolin.Plugins.Photobook.Tests
 {
 	/// <summary>
-	/// The upload of an order (job 9), as the shop prepares it: the order info from the service, the
+	/// The upload of an order, as the shop prepares it: the order info from the service, the
 	/// assets copied into the upload cache, then the upload task in the upload queue.
 	/// </summary>
 	public class OrderUploadTests
