@@ -345,13 +345,12 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                         (from asset in assets
                          from file in files
                          where file.PKFile == asset.Key
-                         select new { asset, file }).Select(
-                             pair => new
-                             {
-                                 OldFilename = pair.asset.Value.Photo.Filename,
-                                 PhotoInfo =
-                                     PhotoInfo.CreateWithPhoto(pair.file, ProjectLayout, ref deferredThumbnails)
-                             }).ToArray();
+                         select new
+                         {
+                             OldFilename = asset.Value.Photo.Filename,
+                             PhotoInfo =
+                                 PhotoInfo.CreateWithPhoto(file, ProjectLayout, ref deferredThumbnails)
+                         }).ToArray();
 
                     BeginCreateDeferredThumbnails(deferredThumbnails);
                     var photosForMediaKit =
@@ -377,10 +376,10 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 (mediaLibrary, o) =>
                 {
                     var photoFilenames =
-                        (from item in assets
-                         from fileKey in fileKeys
-                         where fileKey == item.Key
-                         select new { item, fileKey }).Select(y => y.item.Value.Photo.Filename);
+                        from item in assets
+                        from fileKey in fileKeys
+                        where fileKey == item.Key
+                        select item.Value.Photo.Filename;
 
                     // ToArray reads the filenames before the loop below removes their entries,
                     // because the query runs lazily over assets. Keys not in assets give no
@@ -702,9 +701,9 @@ namespace Elnolin.Plugins.Photobook.ViewModels
 
 
                     var photos =
-                        (from item in result
-                         where !knownToMediaClipFileKeys.Contains(item.FileKey)
-                         select item).Select(entry => entry.Photo);
+                        from item in result
+                        where !knownToMediaClipFileKeys.Contains(item.FileKey)
+                        select item.Photo;
                     dispatcher.BeginInvoke(callback, photos.ToArray().AsEnumerable());
                 });
         }
@@ -1387,13 +1386,12 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 (from photo in Assets
                  from item in editedItems
                  where photo.Filename.GetKeyPartFromAssetFileName() == item.FileKey
-                 select new { photo = photo, item = item }).Select(
-                     entry => new
-                     {
-                         OldFilename = entry.photo.Filename,
-                         PhotoInfo =
-                             PhotoInfo.CreateWithPhoto(entry.item, ProjectLayout, ref deferredThumbnails)
-                     }).Where(photoToUpdate => photoToUpdate.OldFilename != photoToUpdate.PhotoInfo.Photo.Filename).
+                 select new
+                 {
+                     OldFilename = photo.Filename,
+                     PhotoInfo =
+                         PhotoInfo.CreateWithPhoto(item, ProjectLayout, ref deferredThumbnails)
+                 }).Where(photoToUpdate => photoToUpdate.OldFilename != photoToUpdate.PhotoInfo.Photo.Filename).
                     ToList();
 
             var photosForMediaKit = new Dictionary<string, Mediaclip.Modules.Flash.ExternalInterface.Model.Photo>();
