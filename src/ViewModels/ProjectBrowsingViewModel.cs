@@ -48,7 +48,6 @@ namespace Elnolin.Plugins.Photobook.ViewModels
         private MediaKindExtension? uniqueMediaKindForSelectedItems;
         private bool isFilteringModesInit;
         private ICollectionView filteringModes;
-        private MediaItemDisplayMode mediaItemDisplayMode;
         private IList selectedItems = EmptyCollection;
         private readonly ObservableCompositeCollection<object> itemsCollection = new ObservableCompositeCollection<object>();
         /// <summary>
@@ -871,7 +870,6 @@ namespace Elnolin.Plugins.Photobook.ViewModels
                 // Changes are taken only while this view is the current content and the value
                 // differs from the stored setting, which the getter reads.
                 if (value != MediaItemDisplayMode && MainView.CurrentContentViewModel == this) {
-                    mediaItemDisplayMode = value;
                     PhotobookViewHelper.Instance.Settings.SetMediaItemDisplayMode("Photobook.Browsing", value);
                     ReportPropertyChanged("MediaItemDisplayMode");
                 }
